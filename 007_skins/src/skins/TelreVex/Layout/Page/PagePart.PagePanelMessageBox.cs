@@ -1,0 +1,56 @@
+using System;
+using System.Web;
+using System.Web.Profile;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.WebControls.Expressions;
+using Prirolor.DataHandle.OleDb;
+using System.Xml.Linq;
+
+namespace telrevex
+{
+    /// <summary>
+    /// PagePanelMessageBox 的摘要说明
+    /// </summary>
+    public class PagePart_PagePanelMessageBox : LanguageInit_UserControl
+    {
+        protected string Url;
+        protected Literal ltl_Message;
+        #region Local(公共函數)
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (Cache["MsgBoxUrl"] != null)
+            {
+                Url = Cache["MsgBoxUrl"].ToString();
+                Cache.Remove("MsgBoxUrl");
+            }
+            if (Cache["MsgBoxMessage"] != null)
+            {
+                ltl_Message.Text = Cache["MsgBoxMessage"].ToString();
+                Cache.Remove("MsgBoxMessage");
+            }
+        }
+        #endregion
+
+        #region 設定物件與執行個體
+        protected DefaultProfile Profile
+        {
+            get
+            {
+                return (DefaultProfile)this.Context.Profile;
+            }
+        }
+        protected ASP.global_asax ApplicationInstance
+        {
+            get
+            {
+                return (ASP.global_asax)this.Context.ApplicationInstance;
+            }
+        }
+
+        #endregion
+    }
+}

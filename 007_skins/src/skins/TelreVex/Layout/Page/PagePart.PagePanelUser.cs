@@ -1,0 +1,140 @@
+using System;
+using System.Web;
+using System.Web.Profile;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.WebControls.Expressions;
+using Prirolor.DataHandle.OleDb;
+
+namespace telrevex
+{
+    /// <summary>
+    /// PagePanelUser 的摘要说明
+    /// </summary>
+    public class PagePart_PagePanelUser : LanguageInit_UserControl
+    {
+        protected TextBox txt_UserName;
+        protected TextBox txt_Password;
+        protected TextBox txt_CheckCode;
+        protected Button btn_Login;
+        protected View view_Login;
+        protected Literal ltl_UserName;
+        protected HyperLink hlnk_LoginOut;
+        protected View view_LoginSucceed;
+        protected MultiView UserStateView;
+
+        #region Local(公共函數)
+        /// <summary>
+        /// Page_Load
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!Page.IsPostBack)
+            {
+                this.btn_Login.Text = lan.T_login;
+                this.hlnk_LoginOut.Text = lan.T_logout;
+                #region 检查用户状态
+                if (Request.Cookies["blUser"] != null)
+                {
+                    this.UserStateView.ActiveViewIndex = 1; //用户已经登录
+                    this.ltl_UserName.Text = Request.Cookies["blUser"].Value;
+                }
+                else
+                {
+                    this.UserStateView.ActiveViewIndex = 0; //用户未登录
+                }
+                #endregion
+            }
+        }
+
+        #region btn_Login_Click 登录cookie的处理
+        /// <summary>
+        /// btn_Login_Click
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        protected void btn_Login_Click(object sender, EventArgs e)
+        {
+            // <--- 获得表单信息 -----
+            string _UserName, _Password, _CheckCode;
+            string _T_IsNot_Input = "";
+            _UserName = this.txt_UserName.Text;
+            _Password = this.txt_Password.Text;
+            _CheckCode = this.txt_CheckCode.Text;
+            // 检查
+            if (_UserName.Trim() == "")
+            {
+                _T_IsNot_Input = string.Format("<li>{0}</li>", lan.T_username_invalid);
+            }
+            if (_Password.Trim() == "")
+            {
+                _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_password_invalid);
+            }
+            if ((Request.Cookies["CheckCode_login"] == null) || (_CheckCode != Request.Cookies["CheckCode_login"].Value))
+            {
+                _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_scode_invalid);
+            }
+            if (_T_IsNot_Input != "")
+            {
+                _T_IsNot_Input = string.Format("<li>{0}</li>", lan.T_form_incomplete) + _T_IsNot_Input;
+                Cache["ErrMessage"] = _T_IsNot_Input;
+                Cache["ErrCategory"] = lan.T_login_error;
+                Response.Redirect("BlogEdit.aspx?act=ErrMsg");
+                return;
+            }
+            // 加密处理
+            _Password = (System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(_Password, "md5")).Substring(5, 20).Trim();
+            // 登录检查
+            DataHandle dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            dh.TargetTableName = "blog_User";
+            dh.DbConditionAdd("user_name", _UserName, System.Data.OleDb.OleDbType.VarChar);
+            dh.DbConditionAdd("user_password", _Password, System.Data.OleDb.OleDbType.VarChar);
+            if (dh.ExecuteHasRows())
+            {
+                dh.Close();
+                #region 写cookie
+                HttpCookie blUser = new HttpCookie("blUser", _UserName);
+                blUser.Expires = DateTime.MinValue;
+                Response.Cookies.Add(blUser);
+                #endregion
+                Cache["MsgBoxUrl"] = Request.UrlReferrer.ToString();
+                Cache["MsgBoxMessage"] = lan.T_login_already;
+                Response.Redirect("BlogEdit.aspx?act=MsgBox");
+            }
+            else
+            {
+                dh.Close();
+                // 登录失败的反馈
+                _T_IsNot_Input = string.Format("<li>{0}</li>", lan.T_form_incomplete);
+                _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_login_fail);
+                Cache["ErrMessage"] = _T_IsNot_Input;
+                Cache["ErrCategory"] = lan.T_login_error;
+                Response.Redirect("BlogEdit.aspx?act=ErrMsg");
+            }
+        }
+        #endregion
+        #endregion
+        #region 設定物件與執行個體
+        protected DefaultProfile Profile
+        {
+            get
+            {
+                return (DefaultProfile)this.Context.Profile;
+            }
+        }
+        protected ASP.global_asax ApplicationInstance
+        {
+            get
+            {
+                return (ASP.global_asax)this.Context.ApplicationInstance;
+            }
+        }
+
+        #endregion
+    }
+}
