@@ -6,6 +6,8 @@ using System.Web.Profile;
 using System.Web.SessionState;
 
 
+namespace ASP
+{
 public class global_asax : System.Web.HttpApplication
 {
        
@@ -17,6 +19,7 @@ public class global_asax : System.Web.HttpApplication
                 + this.Server.MapPath(ConfigurationManager.ConnectionStrings["ConnectionString_Access"].ConnectionString);
 
             Application["Prirolor.DataHandle.OleDb"] = this.Server.MapPath(ConfigurationManager.ConnectionStrings["ConnectionString_Access"].ConnectionString);
+            Application["Bk.DataHandle.OleDb"] = Application["Prirolor.DataHandle.OleDb"];
 
 
             new telrevex.Layout.BlogDefaultLayout();
@@ -73,4 +76,5 @@ public class global_asax : System.Web.HttpApplication
         }
 
       
+}
 }

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using telrevex.Layout;
-using telrevex.DataAccess;
 
 namespace telrevex
 {

@@ -14,6 +14,24 @@ namespace telrevex
 {
     public partial class PagePart_PagePanelArticle : LanguageInit_UserControl
     {
+        protected Literal ltl_log_title;
+        protected Literal ltl_Category;
+        protected Literal ltl_log_author;
+        protected Literal ltl_log_postTime;
+        protected Literal ltl_log_content;
+        protected Literal ltl_log_viewCount;
+        protected Literal ltl_log_commentCount;
+        protected Literal ltl_log_trackbackCount;
+        protected Literal ltl_Admin_Opt;
+        protected Repeater rpt_Comment;
+        protected Repeater rpt_Smilies;
+        protected TextBox txt_comm_username;
+        protected TextBox txt_comm_Email;
+        protected HtmlTextArea message;
+        protected TextBox txt_CheckCode;
+        protected CheckBox chk_comm_hidden;
+        protected CheckBox chk_AutoLogin;
+        protected Button btn_Save;
         /// <summary>
         /// 管理操作html代码及替换
         /// </summary>

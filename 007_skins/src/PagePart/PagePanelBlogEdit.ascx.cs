@@ -15,6 +15,18 @@ namespace telrevex
 {
     public partial class PagePart_PagePanelBlogEdit : LanguageInit_UserControl
     {
+        protected Literal ltl_User;
+        protected DropDownList ddl_log_catid;
+        protected TextBox txt_log_title;
+        protected TextBox txt_log_trackbackurl;
+        protected FCKeditor fckMessage;
+        protected DropDownList ddl_log_mode;
+        protected CheckBox chk_log_locked;
+        protected CheckBox chk_log_selected;
+        protected TextBox txt_log_postTime;
+        protected Button btn_Submit;
+        protected Button btn_Reset;
+        protected Button btn_Cancel;
         protected DefaultProfile Profile { get { return (DefaultProfile)Context.Profile; } }
         protected ASP.global_asax ApplicationInstance { get { return (ASP.global_asax)Context.ApplicationInstance; } }
 

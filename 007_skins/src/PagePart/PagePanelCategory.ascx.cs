@@ -15,6 +15,7 @@ namespace telrevex
 {
     public partial class PagePart_PagePanelCategory : LanguageInit_UserControl
     {
+        protected Repeater rptList;
         protected DefaultProfile Profile { get { return (DefaultProfile)Context.Profile; } }
         protected ASP.global_asax ApplicationInstance { get { return (ASP.global_asax)Context.ApplicationInstance; } }
 

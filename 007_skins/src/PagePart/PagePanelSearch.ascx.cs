@@ -14,6 +14,9 @@ namespace telrevex
 {
     public partial class PagePart_PagePanelSearch : LanguageInit_UserControl
     {
+        protected TextBox q;
+        protected DropDownList searchType;
+        protected Button search;
         protected DefaultProfile Profile { get { return (DefaultProfile)Context.Profile; } }
         protected ASP.global_asax ApplicationInstance { get { return (ASP.global_asax)Context.ApplicationInstance; } }
 

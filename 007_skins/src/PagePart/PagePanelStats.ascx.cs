@@ -15,6 +15,11 @@ namespace telrevex
 {
     public partial class PagePart_PagePanelStats : LanguageInit_UserControl
     {
+        protected Literal ltl_Log;
+        protected Literal ltl_Comment;
+        protected Literal ltl_TrackBacks;
+        protected Literal ltl_Visitor;
+        protected Literal ltl_OnlineUser;
         protected DefaultProfile Profile { get { return (DefaultProfile)Context.Profile; } }
         protected ASP.global_asax ApplicationInstance { get { return (ASP.global_asax)Context.ApplicationInstance; } }
 

@@ -14,6 +14,17 @@ namespace telrevex
 {
     public partial class PagePart_PagePanelUserInfo : LanguageInit_UserControl
     {
+        protected Literal ltl_UserName;
+        protected TextBox txt_Password;
+        protected TextBox txt_NewPassword;
+        protected TextBox txt_ReNewPassword;
+        protected TextBox txt_Email;
+        protected TextBox txt_HomePage;
+        protected DropDownList ddl_GroupID;
+        protected RadioButtonList rbtnl_Gender;
+        protected CheckBox chk_HideEmail;
+        protected TextBox txt_CheckCode;
+        protected Button btn_Save_Change;
         protected DefaultProfile Profile { get { return (DefaultProfile)Context.Profile; } }
         protected ASP.global_asax ApplicationInstance { get { return (ASP.global_asax)Context.ApplicationInstance; } }
 

@@ -13,6 +13,10 @@ namespace telrevex
 {
     public partial class AdminPart_AdminPanelAnnounce : LanguageInit_UserControl
     {
+        protected Button btn_Save;
+        protected CheckBox chk_Show;
+        protected HtmlTextArea message;
+        protected Repeater rptList;
         protected void Page_Load(object sender, EventArgs e)
         {
             btn_Save.Text = lan.T_save_change;

@@ -13,6 +13,7 @@ namespace telrevex
 {
     public partial class AdminPart_AdminPanelAttachment : LanguageInit_UserControl
     {
+        protected Literal ltl_Attachment;
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!Page.IsPostBack)

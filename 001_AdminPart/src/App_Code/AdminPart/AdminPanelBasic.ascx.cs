@@ -11,6 +11,8 @@ namespace telrevex
 {
     public partial class AdminPart_AdminPanelBasic : LanguageInit_UserControl
     {
+        protected LinkButton lbtn_SiteClose;
+        protected LinkButton lbtn_CacheClear;
         protected void Page_Load(object sender, EventArgs e)
         {
             lbtn_SiteClose.Attributes.Add("onClick", "javascript:alert('You Can Not Close The Website!');return false;");

@@ -14,6 +14,9 @@ namespace telrevex
 {
     public partial class AdminPart_AdminPanelSmilies : LanguageInit_UserControl
     {
+        protected Repeater rptList;
+        protected DropDownList ddl_Action;
+        protected Button btn_Execute;
         protected void Page_Load(object sender, EventArgs e)
         {
             btn_Execute.Text = lan.T_execute;
