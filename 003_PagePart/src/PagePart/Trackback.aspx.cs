@@ -48,7 +48,9 @@ namespace telrevex
                     break;
                 default:
                     Trackback_Class tbc = new Trackback_Class();
-                    tbc.ProcessPing(Request, int.Parse(Request.QueryString["id"]));
+                    Response.ContentType = "text/xml";
+                    Response.Write(tbc.ProcessPing(Request, int.Parse(Request.QueryString["id"])));
+                    Response.End();
                     break;
             }
         }

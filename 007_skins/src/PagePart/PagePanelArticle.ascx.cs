@@ -173,7 +173,7 @@ namespace telrevex
             blogData.DbParameterAdd("comm_Email", comm_Email, OleDbType.VarChar);
             blogData.DbParameterAdd("comm_hidden", comm_hidden.ToString(), OleDbType.TinyInt);
             blogData.DbParameterAdd("comm_ip", comm_ip, OleDbType.VarChar);
-            blogData.DbParameterAdd("comm_postTime", System.DateTime.Now.ToString(), OleDbType.VarChar);
+            blogData.DbParameterAdd("comm_postTime", System.DateTime.Now.ToString(), OleDbType.Date);
             blogData.ExecuteInsert();
 
             blogData.ExecuteSqlSentence("UPDATE blog_Article SET log_commentCount = log_commentCount + 1 WHERE log_id = " + comm_log_id);

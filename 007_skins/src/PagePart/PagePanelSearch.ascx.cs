@@ -54,7 +54,7 @@ namespace telrevex
                     Response.Redirect("Default.aspx?act=Gb&q=" + q.Text);
                     break;
                 case "trackbacks":
-                    Response.Redirect("Default.aspx");
+                    Response.Redirect("Trackback.aspx?act=List&q=" + q.Text);
                     break;
             }
         }

@@ -90,8 +90,6 @@ namespace telrevex
             Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
             blogData.TargetTableName = "blog_User";
 
-            blogData.DbConditionAdd("user_password", user_password, OleDbType.VarChar);
-
             if (email != "")
                 blogData.DbParameterAdd("user_email", email, OleDbType.VarChar);
             if (homepage != "")
@@ -101,6 +99,7 @@ namespace telrevex
             blogData.DbParameterAdd("user_hideEmail", user_hideEmail.ToString(), OleDbType.TinyInt);
             if (new_pwd != "")
                 blogData.DbParameterAdd("user_password", new_pwd, OleDbType.VarChar);
+            blogData.DbConditionAdd("user_password", user_password, OleDbType.VarChar);
 
             int AffectedRows = blogData.ExecuteUpdate();
 

@@ -54,20 +54,19 @@ namespace telrevex
 				dh.Close();
 				return RespondMsg("Invalid blog item referred.");
 			}
+			dh.Reset();
 			dh.TargetTableName = "blog_Trackback";
 			dh.DbParameterAdd("log_id",log_id.ToString(),OleDbType.BigInt);
 			dh.DbParameterAdd("tb_url",url,OleDbType.VarWChar);
 			dh.DbParameterAdd("tb_title",title,OleDbType.VarWChar);
 			dh.DbParameterAdd("tb_blog",blog_name,OleDbType.VarWChar);
 			dh.DbParameterAdd("tb_excerpt",excerpt,OleDbType.VarWChar);
-			dh.DbParameterAdd("tb_time","NOW()",OleDbType.Date);
+			dh.DbParameterAdd("tb_time",DateTime.Now.ToString(),OleDbType.Date);
 			dh.DbParameterAdd("tb_ip",ip,OleDbType.VarChar);
 			dh.ExecuteInsert();
 			dh.Reset();
 			
-			dh.TargetTableName = "blog_Article";
-			dh.DbParameterAdd("log_trackbackCount","log_trackbackCount + 1",OleDbType.BigInt);
-			dh.ExecuteUpdate();
+			dh.ExecuteSqlSentence("UPDATE blog_Article SET log_trackbackCount = log_trackbackCount + 1 WHERE log_id = " + log_id);
 			dh.Close();
 			return RespondMsg(null);
 		}

@@ -163,7 +163,7 @@ namespace telrevex
                     //如果是默认首页则加入缓存
                     if (ViewDate == DateTime.MinValue && ViewCat <= 0 && q == "" && Selected == "false")
                     {
-                        Cache.Insert("Page_BlogList", ds);
+                        Cache.Insert("Page_Content", ds);
                     }
                     ds.Dispose();
                     DbHand.Close();
