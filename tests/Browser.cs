@@ -38,20 +38,26 @@ namespace telrevex.Tests
             return Send(HttpMethod.Get, url, null, referer, follow);
         }
 
-        public Answer Post(string url, IDictionary<string, string> form, string referer = null, bool follow = true)
+        public Answer Post(string url, IEnumerable<KeyValuePair<string, string>> form, string referer = null, bool follow = true)
         {
             return Send(HttpMethod.Post, url, form, referer, follow);
         }
 
-        /// <summary>Posts the form of a page that was got, with its hidden fields and the given fields.</summary>
-        public Answer Submit(Answer page, IDictionary<string, string> fields, bool follow = true)
+        /// <summary>Posts the form of a page back with its hidden fields and the given name, value pairs;
+        /// a name is a control's ID and stands for the field whose name ends with it.</summary>
+        public Answer Submit(Answer page, params string[] pairs)
         {
-            Dictionary<string, string> form = new Dictionary<string, string>();
+            List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
             foreach (Match m in Regex.Matches(page.Body, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\""))
-                form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
-            foreach (KeyValuePair<string, string> f in fields)
-                form[f.Key] = f.Value;
-            return Post(page.Url, form, page.Url, follow);
+                form.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+            for (int i = 0; i < pairs.Length; i += 2)
+            {
+                Match named = Regex.Match(page.Body, "name=\"([^\"]*\\$" + Regex.Escape(pairs[i]) + ")\"");
+                string name = named.Success ? named.Groups[1].Value : pairs[i];
+                form.RemoveAll(f => f.Key == name && name.StartsWith("__"));
+                form.Add(new KeyValuePair<string, string>(name, pairs[i + 1]));
+            }
+            return Post(page.Url, form, page.Url);
         }
 
         public string Cookie(string name)
@@ -60,7 +66,7 @@ namespace telrevex.Tests
             return c == null ? null : c.Value;
         }
 
-        private Answer Send(HttpMethod method, string url, IDictionary<string, string> form, string referer, bool follow)
+        private Answer Send(HttpMethod method, string url, IEnumerable<KeyValuePair<string, string>> form, string referer, bool follow)
         {
             Uri uri = new Uri(baseUri, url);
             HttpRequestMessage request = new HttpRequestMessage(method, uri);

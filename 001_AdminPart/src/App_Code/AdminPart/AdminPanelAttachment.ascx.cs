@@ -41,7 +41,7 @@ namespace telrevex
                     {
                         sb.AppendFormat("<a href=\"uploads/{0}/{1}\" target=\"_blank\"><img src=\"skins/{2}/images/icon_file.gif\" /> <b>{3}</b></a> |", item.Name, items.Name, Cache["blogSkin"].ToString(), items.Name);
                         sb.AppendFormat("{0} Kb |", (items.Length / 1024));
-                        sb.AppendFormat("<a href=\"?in=Attachment&act=Delete&file={0}\\{1}\" onclick=\"return confirm('你确认删除此文件??')\">删除</a><br />", Server.UrlEncode(item.Name), Server.UrlEncode(items.Name));
+                        sb.AppendFormat("<a href=\"?in=Attachment&act=Delete&file={0}/{1}\" onclick=\"return confirm('你确认删除此文件??')\">删除</a><br />", Server.UrlEncode(item.Name), Server.UrlEncode(items.Name));
                     }
                 }
 
