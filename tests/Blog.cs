@@ -40,8 +40,11 @@ namespace telrevex.Tests
                 else
                     all.AddRange(new[] { more[i], more[i + 1] });
             }
-            admin.Submit(page, all.ToArray());
-            return int.Parse(site.Sql("SELECT log_id FROM blog_Article WHERE log_title = '" + title + "'"));
+            Answer answer = admin.Submit(page, all.ToArray());
+            string id = site.Sql("SELECT log_id FROM blog_Article WHERE log_title = '" + title + "'");
+            if (id == "")
+                throw new InvalidOperationException("no new article: " + answer.Body);
+            return int.Parse(id);
         }
 
         public static Answer Comment(Browser b, int logId, string author, string email, string content)

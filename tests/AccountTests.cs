@@ -1,0 +1,154 @@
+using System;
+using Xunit;
+
+namespace telrevex.Tests
+{
+    /// <summary>Accounts and writing: jobs U1 to U4 and W1 to W4.</summary>
+    [Collection("site")]
+    public class AccountTests
+    {
+        private readonly SiteFixture site;
+
+        public AccountTests(SiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private Answer Login(Browser b, string password, string code)
+        {
+            Answer page = b.Get("Default.aspx");
+            string cookie = Blog.CheckCode(b, "login");
+            return b.Submit(page, "txt_UserName", "admin", "txt_Password", password, "txt_CheckCode", code ?? cookie, "btn_Login", "login");
+        }
+
+        [Fact]
+        public void U1_login_from_the_sidebar_and_the_login_page_sets_blUser_and_shows_the_user()
+        {
+            Browser b = new Browser(site.BaseUrl);
+            Answer box = Login(b, "admin888", null);
+            Assert.Contains("你已经登录", box.Body);
+            Assert.Equal("admin", b.Cookie("blUser"));
+            string page = b.Get("Default.aspx").Body;
+            Assert.Contains("<b>admin</b>", page);
+            Assert.Contains("Default.aspx?act=LoginOut", page);
+
+            Browser year = new Browser(site.BaseUrl);
+            Answer form = year.Get("BlogEdit.aspx?act=UserLogin", "Default.aspx");
+            year.Submit(form, "txt_UserName", "admin", "txt_Password", "admin888", "rbtnl_CookiesDay", "365",
+                "txt_CheckCode", Blog.CheckCode(year, "login"), "btn_Login", "login");
+            Assert.True(year.Cookies.GetCookies(new Uri(site.BaseUrl))["blUser"].Expires > DateTime.Now.AddDays(300));
+        }
+
+        [Fact]
+        public void U1_wrong_password_or_check_code_gives_the_error_page()
+        {
+            Browser b = new Browser(site.BaseUrl);
+            Assert.Contains("用户名和密码不匹配", Login(b, "wrong", null).Body);
+            Assert.Contains("验证码错误", Login(b, "admin888", "x").Body);
+            Assert.Null(b.Cookie("blUser"));
+        }
+
+        [Fact]
+        public void U2_logout_removes_blUser_and_shows_the_message_box()
+        {
+            Browser b = Blog.Admin(site);
+            Answer box = b.Get("Default.aspx?act=LoginOut", "Default.aspx");
+            Assert.Contains("你已经退出", box.Body);
+            Assert.Null(b.Cookie("blUser"));
+        }
+
+        [Fact]
+        public void U3_profile_saves_its_fields_and_the_password_only_with_the_current_one()
+        {
+            Browser b = Blog.Admin(site);
+            Answer page = b.Get("Default.aspx?act=UserEdit", "Default.aspx");
+            Answer saved = b.Submit(page, "txt_Password", "admin888", "txt_NewPassword", "admin999", "txt_ReNewPassword", "admin999",
+                "txt_Email", "me@localhost", "txt_HomePage", "http://me.invalid/", "ddl_GroupID", "2", "rbtnl_Gender", "2",
+                "chk_HideEmail", "on", "txt_CheckCode", Blog.CheckCode(b, "ue"), "btn_Save_Change", "save");
+            Assert.Contains("用户资料已更新", saved.Body);
+            Assert.Equal("me@localhost|http://me.invalid/|2|2|1",
+                site.Sql("SELECT user_email || '|' || user_homepage || '|' || user_groupID || '|' || user_gender || '|' || user_hideEmail FROM blog_User WHERE user_name = 'admin'"));
+
+            page = b.Get("Default.aspx?act=UserEdit", "Default.aspx");
+            Answer wrong = b.Submit(page, "txt_Password", "admin888", "txt_NewPassword", "", "txt_ReNewPassword", "", "txt_Email", "",
+                "txt_HomePage", "", "ddl_GroupID", "1", "rbtnl_Gender", "0", "txt_CheckCode", Blog.CheckCode(b, "ue"), "btn_Save_Change", "save");
+            Assert.Contains("用户名和密码不匹配", wrong.Body);
+
+            page = b.Get("Default.aspx?act=UserEdit", "Default.aspx");
+            b.Submit(page, "txt_Password", "admin999", "txt_NewPassword", "admin888", "txt_ReNewPassword", "admin888", "txt_Email", "",
+                "txt_HomePage", "", "ddl_GroupID", "1", "rbtnl_Gender", "0", "txt_CheckCode", Blog.CheckCode(b, "ue"), "btn_Save_Change", "save");
+            Assert.Equal("171469E80D32C0559F88|1", site.Sql("SELECT user_password || '|' || user_groupID FROM blog_User WHERE user_name = 'admin'"));
+        }
+
+        [Fact]
+        public void U4_pages_that_need_login_send_a_visitor_to_the_error_page()
+        {
+            foreach (string url in new[] { "Default.aspx?act=UserEdit", "BlogEdit.aspx", "BlogEdit.aspx?act=Edit&id=1",
+                "BlogEdit.aspx?act=GbEdit&id=1", "Admin.aspx?in=Settings", "Item_Delete.ashx?act=Delete&id=1" })
+            {
+                Answer answer = new Browser(site.BaseUrl).Get(url, "Default.aspx");
+                Assert.EndsWith("BlogEdit.aspx?act=ErrMsg", answer.Url);
+                Assert.Contains(Blog.NoRights, answer.Body);
+            }
+        }
+
+        [Fact]
+        public void W1_new_article_shows_on_the_home_page_and_needs_title_and_content()
+        {
+            Browser admin = Blog.Admin(site);
+            string title = Blog.Unique("new");
+            int id = Blog.NewArticle(site, admin, title, "<p>new content</p>", "chk_log_locked", "on");
+            Assert.Equal("admin|1|1|0", site.Sql("SELECT log_author || '|' || log_mode || '|' || log_locked || '|' || log_selected FROM blog_Article WHERE log_id = " + id));
+            Assert.Contains(title + "</a></h3>", new Browser(site.BaseUrl).Get("Default.aspx").Body);
+
+            Answer page = admin.Get("BlogEdit.aspx", "Default.aspx");
+            Answer error = admin.Submit(page, "ddl_log_catid", "1", "txt_log_title", " ", "fckMessage", "", "ddl_log_mode", "1",
+                "txt_log_postTime", "", "txt_log_trackbackurl", "", "btn_Submit", "submit");
+            Assert.Contains("标题非法", error.Body);
+            Assert.Contains("内容为空", error.Body);
+        }
+
+        [Fact]
+        public void W2_edit_article_loads_it_and_saves_the_change()
+        {
+            Browser admin = Blog.Admin(site);
+            int id = Blog.NewArticle(site, admin, Blog.Unique("edit"), "before");
+            Answer page = admin.Get("BlogEdit.aspx?act=Edit&id=" + id, "PermaLink.aspx?id=" + id);
+            Assert.Contains(">before</textarea>", page.Body);
+            string changed = Blog.Unique("edited");
+            Answer box = admin.Submit(page, "ddl_log_catid", "1", "txt_log_title", changed, "fckMessage", "after", "ddl_log_mode", "1",
+                "txt_log_postTime", "2026-01-02 03:04:05", "txt_log_trackbackurl", "", "btn_Submit", "submit");
+            Assert.Contains("PermaLink.aspx?id=" + id, box.Body);
+            Assert.Equal(changed + "|after|2026-01-02 03:04:05", site.Sql("SELECT log_title || '|' || log_content || '|' || substr(log_postTime, 1, 19) FROM blog_Article WHERE log_id = " + id));
+        }
+
+        [Fact]
+        public void W3_new_article_with_a_trackback_url_pings_it()
+        {
+            Browser admin = Blog.Admin(site);
+            int target = Blog.NewArticle(site, admin, Blog.Unique("target"), "target");
+            string title = Blog.Unique("pinger");
+            Blog.NewArticle(site, admin, title, "<b>pinging</b> text", "txt_log_trackbackurl", site.BaseUrl + "Trackback.aspx?id=" + target);
+            string query = "SELECT tb_title || '|' || tb_excerpt FROM blog_Trackback WHERE log_id = " + target;
+            Blog.WaitFor(() => site.Sql(query) != "");
+            Assert.Equal(title + "|pinging text", site.Sql(query));
+            Assert.Equal("1", site.Sql("SELECT log_trackbackCount FROM blog_Article WHERE log_id = " + target));
+        }
+
+        [Fact]
+        public void W4_reply_to_a_guestbook_message_shows_under_it()
+        {
+            string text = Blog.Unique("asking");
+            Blog.Message(new Browser(site.BaseUrl), "guest", text);
+            string gbId = site.Sql("SELECT gb_id FROM GuestBook WHERE gb_content = '" + text + "'");
+            Browser admin = Blog.Admin(site);
+            Answer page = admin.Get("BlogEdit.aspx?act=GbEdit&id=" + gbId, "Default.aspx?act=Gb");
+            Assert.Contains(text, page.Body);
+            string reply = Blog.Unique("reply");
+            Answer back = admin.Submit(page, "message", reply, "txt_CheckCode", Blog.CheckCode(admin, "msg"), "btn_Save", "post");
+            Assert.Contains(reply, back.Body);
+            Assert.Contains("display:block", back.Body);
+            Assert.Equal(reply + "|admin", site.Sql("SELECT gb_reply || '|' || gb_replyUsername FROM GuestBook WHERE gb_id = " + gbId));
+        }
+    }
+}
