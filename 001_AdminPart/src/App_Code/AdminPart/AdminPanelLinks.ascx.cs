@@ -68,7 +68,7 @@ namespace telrevex
                 {
                     dh.DbParameterAdd("lnk_Name", edit_name[i], OleDbType.VarWChar);
                     dh.DbParameterAdd("lnk_Link", edit_link[i], OleDbType.VarChar);
-                    dh.DbParameterAdd("lnk_Rss", edit_rss[i], OleDbType.VarChar);
+                    dh.DbParameterAdd(edit_rss[i] == "" ? "lnk_Rss = ''" : "lnk_Rss", edit_rss[i], OleDbType.VarChar);
                     dh.DbConditionAdd("lnk_ID", edit_id[i], OleDbType.BigInt);
                     dh.ExecuteUpdate();
                 }
