@@ -55,6 +55,8 @@ namespace telrevex.Tests
                     if (DateTime.Now > until || process.HasExited)
                         throw;
                 }
+                if (DateTime.Now > until)
+                    throw new TimeoutException("the site did not answer Admin_Register.aspx with 200");
                 Thread.Sleep(1000);
             }
         }
