@@ -42,6 +42,19 @@ namespace telrevex.Tests
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
 
+            try
+            {
+                WaitForStart();
+            }
+            catch (Exception)
+            {
+                Dispose();
+                throw;
+            }
+        }
+
+        private void WaitForStart()
+        {
             DateTime until = DateTime.Now.AddMinutes(3);
             while (true)
             {
