@@ -31,6 +31,7 @@ http {
   server {
     listen 127.0.0.1:$port;
     root $root;
+    location ~* ^/(App_Data|bin)/ { return 404; }
     location = / { rewrite ^ /Default.aspx last; }
     location ~* \.(gif|jpg|png|css|js|ico)\$ { try_files \$uri =404; }
     location / {

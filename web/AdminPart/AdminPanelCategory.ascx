@@ -11,4 +11,4 @@
     <td><%= lan.T_order %> <input type="text" name="order" value="0" size="4" /></td></tr>
 </table>
 <p><asp:DropDownList ID="ddl_Action" runat="server"><asp:ListItem Value="update" /><asp:ListItem Value="delete" /></asp:DropDownList>
-  <asp:Button ID="btn_Execute" runat="server" OnClick="btn_Execute_Click" /></p>
+  <asp:Button ID="btn_Execute" runat="server" OnClick="btn_Execute_Click" /><br /><%= lan.T_delete_cat_note %></p>

@@ -7,7 +7,7 @@ CREATE TABLE blog_Settings (
   articlePerPageNormal SMALLINT DEFAULT 0, articlePerPageList SMALLINT DEFAULT 0, listEntryPerPage SMALLINT DEFAULT 0,
   contentAutoSplitChars SMALLINT DEFAULT 0, recentArticleList SMALLINT DEFAULT 0, recentCommentList SMALLINT DEFAULT 0);
 CREATE TABLE blog_Announce (announce TEXT DEFAULT '', announceShow TINYINT DEFAULT 0, announceDate DATETIME);
-CREATE TABLE blog_Category (cat_id INTEGER PRIMARY KEY AUTOINCREMENT, cat_name VARCHAR(50), cat_order INT DEFAULT 0, cat_artCount INT DEFAULT 0);
+CREATE TABLE blog_Category (cat_id INTEGER PRIMARY KEY AUTOINCREMENT, cat_name VARCHAR(50), cat_order INT DEFAULT 0);
 CREATE TABLE blog_Article (
   log_id INTEGER PRIMARY KEY AUTOINCREMENT, log_catID INT, log_title VARCHAR(255), log_author VARCHAR(50),
   log_trackbackURL VARCHAR(255) DEFAULT '', log_content TEXT, log_postTime DATETIME, log_ip VARCHAR(50),

@@ -13,7 +13,7 @@
 <div class="comments">
   <h3><%= lan.T_comments %></h3>
   <asp:Repeater ID="rpt_Comment" runat="server"><ItemTemplate>
-    <div class="comment">
+    <div class="comment" id="comm<%# Eval("comm_id") %>">
       <p><%# Get_Admin_Opt(Eval("comm_id").ToString()) %> <b><%# Eval("comm_author") %></b> | <%# Eval("comm_postTime") %></p>
       <p><%# Eval("comm_content") %></p>
     </div>

@@ -60,6 +60,8 @@ namespace telrevex
                         if (Request.Cookies["bvMode"] == null)
                         {
                            ctlName = "PagePart/PagePanelContent.ascx";
+                           if ((string)Cache["defaultViewMode"] == "List")
+                                ctlName = "PagePart/PagePanelBlogList.ascx";
                         }
                         else
                         {

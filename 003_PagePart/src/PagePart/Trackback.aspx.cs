@@ -117,11 +117,11 @@ namespace telrevex
             //This Part is For Page Navigation
             if (Key == "")
             {
-                Page_Navigate = new WebRuntime().Page_Navigate(objPds.PageCount, gotoPageNo, "");
+                Page_Navigate = new WebRuntime().Page_Navigate(objPds.PageCount, gotoPageNo, "&act=List");
             }
             else
             {
-                Page_Navigate = new WebRuntime().Page_Navigate(objPds.PageCount, gotoPageNo, "&q=" + Key);
+                Page_Navigate = new WebRuntime().Page_Navigate(objPds.PageCount, gotoPageNo, "&act=List&q=" + Key);
             }
             ltl_Page_Head_Navigate.Text = Page_Navigate;
             ltl_Page_Foot_Navigate.Text = Page_Navigate;

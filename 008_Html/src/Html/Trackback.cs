@@ -68,6 +68,7 @@ namespace telrevex
 			
 			dh.ExecuteSqlSentence("UPDATE blog_Article SET log_trackbackCount = log_trackbackCount + 1 WHERE log_id = " + log_id);
 			dh.Close();
+			new telrevex.Layout.BlogDefaultLayout().PageCacheClear("Page");
 			return RespondMsg(null);
 		}
 
@@ -99,7 +100,18 @@ namespace telrevex
 
 			outStream.Close();
 
-			req.BeginGetResponse(null, null); // send, but don't wait for response
+			req.BeginGetResponse(new AsyncCallback(PingResponse), req); // send, but don't wait for response
+		}
+
+		private static void PingResponse(IAsyncResult ar)
+		{
+			try
+			{
+				((HttpWebRequest) ar.AsyncState).EndGetResponse(ar).Close();
+			}
+			catch (WebException)
+			{
+			}
 		}
 
 		protected string CutLeft(string s,int len)

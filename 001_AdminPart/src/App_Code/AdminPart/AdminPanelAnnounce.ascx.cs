@@ -68,11 +68,15 @@ namespace telrevex
 
                 Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
                 dh.TargetTableName = "blog_Announce";
-                dh.DbParameterAdd("announce", message.Value.Replace("'", "''"), OleDbType.LongVarWChar);
+                dh.DbParameterAdd("announce", message.Value, OleDbType.LongVarWChar);
                 dh.DbParameterAdd("announceShow", showInt.ToString(), OleDbType.TinyInt);
                 dh.DbParameterAdd("announceDate", DateTime.Now.ToString(), OleDbType.Date);
                 dh.ExecuteUpdate();
                 dh.Close();
+
+                //缓存清除
+                BlogDefaultLayout layClear = new BlogDefaultLayout();
+                layClear.PageCacheClear("Page");
 
                 Response.Redirect(Request.UrlReferrer.ToString());
             }

@@ -98,7 +98,11 @@ namespace telrevex
                 if (idList.Count > 0)
                 {
                     Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
-                    dh.ExecuteSqlSentence("DELETE FROM blog_Category WHERE cat_id IN (" + string.Join(",", idList.ToArray()) + ")");
+                    string ids = string.Join(",", idList.ToArray());
+                    dh.ExecuteSqlSentence("DELETE FROM blog_Comment WHERE log_id IN (SELECT log_id FROM blog_Article WHERE log_catID IN (" + ids + "))");
+                    dh.ExecuteSqlSentence("DELETE FROM blog_Trackback WHERE log_id IN (SELECT log_id FROM blog_Article WHERE log_catID IN (" + ids + "))");
+                    dh.ExecuteSqlSentence("DELETE FROM blog_Article WHERE log_catID IN (" + ids + ")");
+                    dh.ExecuteSqlSentence("DELETE FROM blog_Category WHERE cat_id IN (" + ids + ")");
                     dh.Close();
                 }
             }

@@ -101,11 +101,11 @@ namespace telrevex
                 #region 分頁
                 if (_q == "")
                 {
-                    _PageNavigate = WebR.Page_Navigate(objPage.PageCount, _page, "");
+                    _PageNavigate = WebR.Page_Navigate(objPage.PageCount, _page, "&act=Comment");
                 }
                 else
                 {
-                    _PageNavigate = WebR.Page_Navigate(objPage.PageCount, _page, "&q=" + _q);
+                    _PageNavigate = WebR.Page_Navigate(objPage.PageCount, _page, "&act=Comment&q=" + _q);
                 }
                 ltl_Page_Head_Navigate.Text = _PageNavigate;
                 ltl_Page_Foot_Navigate.Text = _PageNavigate;

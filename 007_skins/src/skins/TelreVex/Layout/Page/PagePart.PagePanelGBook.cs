@@ -108,11 +108,11 @@ namespace telrevex
                 {
                     if (_q == "")
                     {
-                        _PageNavigate = WebR.Page_Navigate(objPage.PageCount, _page, "");
+                        _PageNavigate = WebR.Page_Navigate(objPage.PageCount, _page, "&act=Gb");
                     }
                     else
                     {
-                        _PageNavigate = WebR.Page_Navigate(objPage.PageCount, _page, "&q=" + _q);
+                        _PageNavigate = WebR.Page_Navigate(objPage.PageCount, _page, "&act=Gb&q=" + _q);
                     }
                     ltl_Page_Head_Navigate.Text = _PageNavigate;
                     ltl_Page_Foot_Navigate.Text = _PageNavigate;

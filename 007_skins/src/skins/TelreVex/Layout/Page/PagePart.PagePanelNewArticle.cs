@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.OleDb;
 using System.Web;
 using System.Web.Profile;
 using System.Web.Security;
@@ -33,6 +34,7 @@ namespace telrevex
                 dh.TargetTableName = "blog_Article";
                 dh.DbSelectRecordCount = (Int16)Page.Cache["recentArticleList"];
                 dh.DbSelectRecordFields = "log_id, log_title";
+                dh.DbConditionAdd("log_mode = 1", "", OleDbType.VarChar);
                 dh.DbSelectArrayFields = "log_postTime DESC";
                 DataSet ds = dh.ExecuteDataSet();
                 Cache.Insert("Page_NewArticle", ds);
