@@ -123,16 +123,17 @@ namespace telrevex.Tests
         }
 
         [Fact]
-        public void W3_new_article_with_a_trackback_url_pings_it()
+        public void W3_new_articles_with_a_trackback_url_ping_it_each_time()
         {
             Browser admin = Blog.Admin(site);
             int target = Blog.NewArticle(site, admin, Blog.Unique("target"), "target");
             string title = Blog.Unique("pinger");
-            Blog.NewArticle(site, admin, title, "<b>pinging</b> text", "txt_log_trackbackurl", site.BaseUrl + "Trackback.aspx?id=" + target);
-            string query = "SELECT tb_title || '|' || tb_excerpt FROM blog_Trackback WHERE log_id = " + target;
-            Blog.WaitFor(() => site.Sql(query) != "");
-            Assert.Equal(title + "|pinging text", site.Sql(query));
-            Assert.Equal("1", site.Sql("SELECT log_trackbackCount FROM blog_Article WHERE log_id = " + target));
+            for (int i = 0; i < 3; i++)
+                Blog.NewArticle(site, admin, title + i, "<b>pinging</b> text", "txt_log_trackbackurl", site.BaseUrl + "Trackback.aspx?id=" + target);
+            string query = "SELECT group_concat(tb_title || '|' || tb_excerpt, ',') FROM blog_Trackback WHERE log_id = " + target;
+            Blog.WaitFor(() => site.Sql(query).Split(',').Length == 3);
+            Assert.Equal(title + "0|pinging text," + title + "1|pinging text," + title + "2|pinging text", site.Sql(query));
+            Assert.Equal("3", site.Sql("SELECT log_trackbackCount FROM blog_Article WHERE log_id = " + target));
         }
 
         [Fact]

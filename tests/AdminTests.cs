@@ -35,8 +35,11 @@ namespace telrevex.Tests
             Browser admin = Blog.Admin(site);
             Answer page = admin.Get("Admin.aspx?in=Announce", "Default.aspx");
             Assert.Contains("Welcome to the TelreVex blog [smile]</textarea>", page.Body);
-            admin.Submit(page, "message", "Hidden news", "btn_Save", "save");
+            admin.Submit(page, "message", "It's [smile] news", "chk_Show", "on", "btn_Save", "save");
+            Assert.Contains("<p>It's <img src=\"skins/TelreVex/images/smilies/smile.gif\" alt=\"smile.gif\" /> news</p>", admin.Get("Default.aspx").Body);
+            admin.Submit(admin.Get("Admin.aspx?in=Announce", "Default.aspx"), "message", "Hidden news", "btn_Save", "save");
             Assert.Equal("Hidden news|0", site.Sql("SELECT announce || '|' || announceShow FROM blog_Announce"));
+            Assert.DoesNotContain("news</p>", admin.Get("Default.aspx").Body);
             admin.Submit(admin.Get("Admin.aspx?in=Announce", "Default.aspx"), "message", "Welcome to the TelreVex blog [smile]", "chk_Show", "on", "btn_Save", "save");
             Assert.Equal("Welcome to the TelreVex blog [smile]|1", site.Sql("SELECT announce || '|' || announceShow FROM blog_Announce"));
         }
@@ -103,7 +106,12 @@ namespace telrevex.Tests
             Assert.Contains("Default.aspx?cat=", admin.Get("Default.aspx").Body.Split(new[] { "Notes" }, System.StringSplitOptions.None)[0]);
 
             string notes = site.Sql("SELECT cat_id FROM blog_Category WHERE cat_name = 'Notes'");
-            admin.Submit(admin.Get("Admin.aspx?in=Category", "Default.aspx"), "selected", notes, "ddl_Action", "delete", "btn_Execute", "go");
+            int article = Blog.NewArticle(site, admin, Blog.Unique("noted"), "body", "ddl_log_catid", notes);
+            Blog.Comment(new Browser(site.BaseUrl), article, "c", "c@localhost", "noted comment");
+            page = admin.Get("Admin.aspx?in=Category", "Default.aspx");
+            Assert.Contains("删除分类将删除分类下的所有文章，评论，及引用.", page.Body);
+            admin.Submit(page, "selected", notes, "ddl_Action", "delete", "btn_Execute", "go");
+            Assert.Equal("0|0", site.Sql("SELECT (SELECT COUNT(*) FROM blog_Article WHERE log_id = " + article + ") || '|' || (SELECT COUNT(*) FROM blog_Comment WHERE log_id = " + article + ")"));
             admin.Submit(admin.Get("Admin.aspx?in=Category", "Default.aspx"), "name", "Default", "order", "1", "name", "", "order", "0",
                 "ddl_Action", "update", "btn_Execute", "go");
             Assert.Equal("Default:1", site.Sql("SELECT group_concat(cat_name || ':' || cat_order, '|') FROM blog_Category"));
@@ -118,7 +126,7 @@ namespace telrevex.Tests
             Assert.Contains("value=\"tw\"", page.Body);
             string[] values = { "txt_blogTitle", "Changed Title", "txt_blogDescription", "", "txt_baseURL", "http://127.0.0.1:8080/",
                 "txt_logoImage", "", "txt_blogWebMaster", "admin", "txt_blogWebMasterEmail", "admin@localhost", "ddl_blogSkin", "TelreVex",
-                "ddl_blogLanguage", "en", "txt_blogRssLanguage", "en", "ddl_defaultViewMode", "Normal", "txt_articlePerPageNormal", "10",
+                "ddl_blogLanguage", "en", "txt_blogRssLanguage", "en", "ddl_defaultViewMode", "List", "txt_articlePerPageNormal", "10",
                 "txt_articlePerPageList", "20", "txt_listEntryPerPage", "15", "txt_contentAutoSplitChars", "300",
                 "txt_recentArticleList", "3", "txt_recentCommentList", "10", "btn_Save", "save" };
             admin.Submit(page, values);
@@ -126,11 +134,16 @@ namespace telrevex.Tests
             string home = admin.Get("Default.aspx").Body;
             Assert.Contains("<title>Changed Title", home);
             Assert.Contains("Recent Articles", home);
+            Browser visitor = new Browser(site.BaseUrl);
+            Assert.Contains("class=\"bloglist\"", visitor.Get("Default.aspx").Body);
+            Assert.DoesNotContain("class=\"bloglist\"", visitor.Get("Default.aspx?mode=Normal").Body);
+            Assert.DoesNotContain("class=\"bloglist\"", visitor.Get("Default.aspx").Body);
 
             values[1] = "TelreVex Blog";
             values[3] = "A telrevex weblog";
             values[15] = "cn";
-            values[27] = "10";
+            values[19] = "Normal";
+            values[29] = "10";
             admin.Submit(admin.Get("Admin.aspx?in=Settings", "Default.aspx"), values);
             Assert.Contains("<title>TelreVex Blog", admin.Get("Default.aspx").Body);
         }

@@ -147,6 +147,11 @@ namespace telrevex.Tests
             string found = b.Get("Default.aspx?act=Comment&q=" + first).Body;
             Assert.Contains(first, found);
             Assert.DoesNotContain("<p>" + second + "</p>", found);
+
+            for (int i = 0; i < 16; i++)
+                site.Sql("INSERT INTO blog_Comment (log_id, comm_content, comm_author, comm_postTime) VALUES (" + id + ", 'old', 'o', '2000-01-01')");
+            Blog.ClearCache(Blog.Admin(site));
+            Assert.Contains("<h2>评论</h2>", SecondPage(b, "Default.aspx?act=Comment").Body);
         }
 
         [Fact]
@@ -167,6 +172,7 @@ namespace telrevex.Tests
         {
             int id = Blog.NewArticle(site, Blog.Admin(site), Blog.Unique("pinged"), "body");
             Browser b = new Browser(site.BaseUrl);
+            b.Get("Trackback.aspx?act=List");
             string excerpt = Blog.Unique("excerpt");
             Answer ok = b.Post("Trackback.aspx?id=" + id, new[] { Pair("url", "http://example.invalid/post"), Pair("title", "Other post"),
                 Pair("excerpt", excerpt), Pair("blog_name", "Other blog") });
@@ -176,6 +182,13 @@ namespace telrevex.Tests
             Assert.Equal("1", site.Sql("SELECT log_trackbackCount FROM blog_Article WHERE log_id = " + id));
             Assert.Contains(excerpt, b.Get("Trackback.aspx?act=List&q=" + excerpt).Body);
             Assert.DoesNotContain(excerpt, b.Get("Trackback.aspx?act=List&q=nothing-like-it").Body);
+            int lastPage = (int.Parse(site.Sql("SELECT COUNT(*) FROM blog_Trackback")) - 1) / 15 + 1;
+            Assert.Contains(excerpt, b.Get("Trackback.aspx?act=List&page=" + lastPage).Body);
+
+            for (int i = 0; i < 16; i++)
+                site.Sql("INSERT INTO blog_Trackback (log_id, tb_url, tb_title, tb_time) VALUES (" + id + ", 'http://old.invalid/', 'old', '2000-01-01')");
+            Blog.ClearCache(Blog.Admin(site));
+            Assert.Equal(HttpStatusCode.OK, SecondPage(b, "Trackback.aspx?act=List").Status);
         }
 
         [Fact]
@@ -196,10 +209,14 @@ namespace telrevex.Tests
             Browser admin = Blog.Admin(site);
             string title = Blog.Unique("recent");
             int id = Blog.NewArticle(site, admin, title, "body");
+            int draft = Blog.NewArticle(site, admin, Blog.Unique("draft"), "body", "ddl_log_mode", "0");
             Blog.Comment(new Browser(site.BaseUrl), id, "c", "c@localhost", "recent comment");
             string page = new Browser(site.BaseUrl).Get("Default.aspx").Body;
             Assert.Contains("txt_UserName", page);
-            Assert.Contains("Default.aspx?cat=1\">Default</a>", page);
+            Assert.Contains("Default.aspx?cat=1\">Default</a> (" + site.Sql("SELECT COUNT(*) FROM blog_Article WHERE log_catID = 1 AND log_mode = 1") + ")", page);
+            Assert.DoesNotContain("PermaLink.aspx?id=" + draft + "\"", page);
+            string anchor = Regex.Match(page, "PermaLink.aspx\\?id=" + id + "#(comm[0-9]+)").Groups[1].Value;
+            Assert.Contains("id=\"" + anchor + "\"", new Browser(site.BaseUrl).Get("PermaLink.aspx?id=" + id).Body);
             Assert.Contains("Default.aspx?date=" + DateTime.Now.ToString("yyyy-MM-dd") + "\"", page);
             Assert.Contains("PermaLink.aspx?id=" + id + "\">" + title, page);
             Assert.Contains("recent comment", page);
@@ -252,6 +269,15 @@ namespace telrevex.Tests
                 Assert.Equal("PNG", image.Body.Substring(1, 3));
                 Assert.Matches("^[0-9]{4}$", b.Cookie("CheckCode_" + form));
             }
+        }
+
+        /// <summary>Opens a list and follows its page navigation's "2" link.</summary>
+        private static Answer SecondPage(Browser b, string list)
+        {
+            Answer page = b.Get(list);
+            Answer second = b.Get(list.Split('?')[0] + Regex.Match(page.Body, "href=\"(\\?page=2[^\"]*)\"").Groups[1].Value);
+            Assert.Contains("<span class=\"pagelink-current\">2</span>", second.Body);
+            return second;
         }
 
         private static System.Collections.Generic.KeyValuePair<string, string> Pair(string key, string value)

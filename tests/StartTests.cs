@@ -21,6 +21,8 @@ namespace telrevex.Tests
             Assert.Equal(HttpStatusCode.OK, page.Status);
             Assert.Contains("<title>TelreVex Blog", page.Body);
             Assert.Equal(before + 1, int.Parse(site.Sql("SELECT COUNT(*) FROM blog_VisitorRecord")));
+            Assert.Equal(HttpStatusCode.NotFound, new Browser(site.BaseUrl).Get("App_Data/telrevex.db").Status);
+            Assert.Equal(HttpStatusCode.NotFound, new Browser(site.BaseUrl).Get("bin/telrevex.dll").Status);
         }
     }
 }
