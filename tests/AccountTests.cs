@@ -130,7 +130,7 @@ namespace telrevex.Tests
             string title = Blog.Unique("pinger");
             for (int i = 0; i < 3; i++)
                 Blog.NewArticle(site, admin, title + i, "<b>pinging</b> text", "txt_log_trackbackurl", site.BaseUrl + "Trackback.aspx?id=" + target);
-            string query = "SELECT group_concat(tb_title || '|' || tb_excerpt, ',') FROM blog_Trackback WHERE log_id = " + target;
+            string query = "SELECT group_concat(tb_title || '|' || tb_excerpt, ',') FROM (SELECT * FROM blog_Trackback WHERE log_id = " + target + " ORDER BY tb_title)";
             Blog.WaitFor(() => site.Sql(query).Split(',').Length == 3);
             Assert.Equal(title + "0|pinging text," + title + "1|pinging text," + title + "2|pinging text", site.Sql(query));
             Assert.Equal("3", site.Sql("SELECT log_trackbackCount FROM blog_Article WHERE log_id = " + target));
