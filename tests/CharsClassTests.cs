@@ -43,6 +43,7 @@ namespace telrevex.Tests
         public void L1_attack_strings_are_found_and_quotes_are_escaped_both_ways()
         {
             Assert.True(cc.Check_Attack_String("id=1%20OR%201=1"));
+            Assert.True(cc.Check_Attack_String("id=1 OR 1=1"));
             Assert.True(cc.Check_Attack_String("name='x'"));
             Assert.False(cc.Check_Attack_String("id=12&page=3"));
             Assert.Equal("it’’s", cc.Insert_DB_Text_Check("To", "it's"));
@@ -89,7 +90,7 @@ namespace telrevex.Tests
         public void L2_file_name_is_the_time_in_digits_and_four_random_ones()
         {
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("sv-SE");
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             try
             {
                 Assert.Matches("^" + DateTime.Now.ToString("yyyyMMdd") + "[0-9]{6}[1-9][0-9]{3}$", cc.Make_FileName());

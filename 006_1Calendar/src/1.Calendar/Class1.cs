@@ -60,7 +60,7 @@ namespace telrevex.WeblogCalendar
 			else
 				oDay = -1;
 			
-			if(oMonth!=-1 && oYear!=-1)
+			if(oMonth!=-1 && oYear!=-1 && !Page.IsPostBack)   //URL 的年月只在首次载入时生效, 不覆盖翻月
 			{
 				CurrentDate = new DateTime(oYear, oMonth, oDay!=-1?oDay:1);
 				calendar.VisibleDate = CurrentDate;

@@ -69,7 +69,7 @@ namespace Prirolor.DataHandle.SqlClient
             try
             {
                 cmd = new System.Data.SqlClient.SqlCommand();
-                string strConn = "Provider=Microsoft.Jet.OLEDB.4.0;Password=;User ID=admin;Data Source={0}";
+                string strConn = "Data Source=.\\SQLEXPRESS;AttachDbFilename={0};Integrated Security=True;User Instance=True";
                 conn = new System.Data.SqlClient.SqlConnection(string.Format(strConn, HttpContext.Current.Server.MapPath(ConfigurationManager.ConnectionStrings["Prirolor.DataHandle.SqlClient"].ConnectionString)));
                 opc = cmd.Parameters;
                 if (conn.State == ConnectionState.Closed)
@@ -91,7 +91,7 @@ namespace Prirolor.DataHandle.SqlClient
             try
             {
                 cmd = new System.Data.SqlClient.SqlCommand();
-                conn = new System.Data.SqlClient.SqlConnection("Provider=Microsoft.Jet.OLEDB.4.0;Password=;User ID=admin;Data Source=" + DbPath);
+                conn = new System.Data.SqlClient.SqlConnection("Data Source=.\\SQLEXPRESS;AttachDbFilename=" + DbPath + ";Integrated Security=True;User Instance=True");
                 opc = cmd.Parameters;
                 if (conn.State == ConnectionState.Closed)
                 {
@@ -160,15 +160,15 @@ namespace Prirolor.DataHandle.SqlClient
             {
                 if (Value != "")
                 {
-                    opc.Add(Field, dbtype).Value = Value;
+                    opc.Add("@" + Field, dbtype).Value = Value;
                 }
                 if (SqlUpdateField == "")
                 {
-                    SqlUpdateField = Value == "" ? Field : string.Format(" {0} = ? ", Field);
+                    SqlUpdateField = Value == "" ? Field : string.Format(" {0} = @{0} ", Field);
                 }
                 else
                 {
-                    SqlUpdateField = SqlUpdateField + (Value == "" ? ", " + Field : string.Format(", {0} = ? ", Field));
+                    SqlUpdateField = SqlUpdateField + (Value == "" ? ", " + Field : string.Format(", {0} = @{0} ", Field));
                 }
             }
             catch (Exception ex)
@@ -189,15 +189,15 @@ namespace Prirolor.DataHandle.SqlClient
             {
                 if (Value != "")
                 {
-                    opc.Add(Field, dbtype).Value = Value;
+                    opc.Add("@c" + opc.Count, dbtype).Value = Value;
                 }
                 if (SqlCondition == "")
                 {
-                    SqlCondition = Value == "" ? string.Format(" WHERE {0} ", Field) : string.Format(" WHERE {0}= ? ", Field);
+                    SqlCondition = Value == "" ? string.Format(" WHERE {0} ", Field) : string.Format(" WHERE {0}= @c{1} ", Field, opc.Count - 1);
                 }
                 else
                 {
-                    SqlCondition = SqlCondition + (Value == "" ? string.Format(" AND {0} ", Field) : string.Format("AND {0}= ? ", Field));
+                    SqlCondition = SqlCondition + (Value == "" ? string.Format(" AND {0} ", Field) : string.Format("AND {0}= @c{1} ", Field, opc.Count - 1));
                 }
             }
             catch (Exception ex)
@@ -310,13 +310,13 @@ namespace Prirolor.DataHandle.SqlClient
                 {
                     if (strf == "")
                     {
-                        strf = f.ParameterName.ToString();
-                        strv = "?";
+                        strf = f.ParameterName.Substring(1);
+                        strv = f.ParameterName;
                     }
                     else
                     {
-                        strf = strf + ", " + f.ParameterName.ToString();
-                        strv = strv + ", ?";
+                        strf = strf + ", " + f.ParameterName.Substring(1);
+                        strv = strv + ", " + f.ParameterName;
                     }
                 }
                 SqlSentence = string.Format("INSERT INTO {0} ({1}) VALUES ({2})", TargetTable, strf, strv);
@@ -545,7 +545,15 @@ namespace Prirolor.DataHandle.SqlClient
         /// </summary>
         public Hashtable ParametersOuterColl
         {
-            get { return this.ParaOuterColl; }
+            get
+            {
+                //ExecuteReader 的输出参数在查询器关闭后才有值
+                foreach (string key in new ArrayList(ParaOuterColl.Keys))
+                {
+                    ParaOuterColl[key] = cmd.Parameters[key].Value;
+                }
+                return this.ParaOuterColl;
+            }
         }
         #endregion
 
@@ -636,6 +644,8 @@ namespace Prirolor.DataHandle.SqlClient
                     dr.Close();
                 }
             }
+            opc.Clear();
+            ParaOuterColl.Clear();
             TargetStore = "";
         }
 
@@ -713,7 +723,7 @@ namespace Prirolor.DataHandle.SqlClient
                 int record = cmd.ExecuteNonQuery();
                 if (ParaOuterColl.Keys.Count > 0)
                 {
-                    foreach (string key in ParaOuterColl.Keys)
+                    foreach (string key in new ArrayList(ParaOuterColl.Keys))
                     {
                         ParaOuterColl[key] = cmd.Parameters[key].Value;
                     }
@@ -745,7 +755,7 @@ namespace Prirolor.DataHandle.SqlClient
                 da.Fill(ds, TargetStore);
                 if (ParaOuterColl.Keys.Count > 0)
                 {
-                    foreach (string key in ParaOuterColl.Keys)
+                    foreach (string key in new ArrayList(ParaOuterColl.Keys))
                     {
                         ParaOuterColl[key] = cmd.Parameters[key].Value;
                     }
@@ -777,7 +787,7 @@ namespace Prirolor.DataHandle.SqlClient
                 da.Fill(dt);
                 if (ParaOuterColl.Keys.Count > 0)
                 {
-                    foreach (string key in ParaOuterColl.Keys)
+                    foreach (string key in new ArrayList(ParaOuterColl.Keys))
                     {
                         ParaOuterColl[key] = cmd.Parameters[key].Value;
                     }
@@ -809,7 +819,7 @@ namespace Prirolor.DataHandle.SqlClient
                 dr = cmd.ExecuteReader();
                 if (ParaOuterColl.Keys.Count > 0)
                 {
-                    foreach (string key in ParaOuterColl.Keys)
+                    foreach (string key in new ArrayList(ParaOuterColl.Keys))
                     {
                         ParaOuterColl[key] = cmd.Parameters[key].Value;
                     }

@@ -134,7 +134,7 @@ namespace telrevex.CharsHandle
         {
             int i = 0;
             bool result = false;
-            QueryString = QueryString.ToLower();
+            QueryString = Regex.Replace(QueryString.ToLower(), @"\s+", "%20");   //空白与编码后的 %20 同样查找
             string[] badStr = { "'", "exec", "declare","select%20","insert%20","delete%20from","count(\"","drop%20table",
            "update%20","truncate%20","asc(","mid(\"","char(\"","xp_cmdshell","exec%20master","net%20localgroup%20administrators","net%20user","%20or%20","%20and%20" };
 
@@ -420,8 +420,8 @@ namespace telrevex.CharsHandle
         /// <returns></returns>
         public string Make_FileName()
         {
-            Random rd = new Random();
-            string FileName = System.DateTime.Now.ToString();
+            Random rd = new Random(Guid.NewGuid().GetHashCode());
+            string FileName = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             FileName = FileName.Replace("-", "").Replace(":", "").Replace("PM", "").Replace("AM", "").Replace("上午", "").Replace("下午", "").Replace(" ", "");
             return FileName + rd.Next(1000, 9999).ToString();
         }
