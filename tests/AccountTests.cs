@@ -37,6 +37,12 @@ namespace telrevex.Tests
             year.Submit(form, "txt_UserName", "admin", "txt_Password", "admin888", "rbtnl_CookiesDay", "365",
                 "txt_CheckCode", Blog.CheckCode(year, "login"), "btn_Login", "login");
             Assert.True(year.Cookies.GetCookies(new Uri(site.BaseUrl))["blUser"].Expires > DateTime.Now.AddDays(300));
+            Assert.True(year.Cookies.GetCookies(new Uri(site.BaseUrl))["blUserSign"].Expires > DateTime.Now.AddDays(300));
+
+            site.Sql("INSERT INTO blog_User (user_name, user_password) VALUES ('Tom&Jerry', '171469E80D32C0559F88')");
+            Browser tom = new Browser(site.BaseUrl);
+            tom.Submit(tom.Get("Default.aspx"), "txt_UserName", "Tom&Jerry", "txt_Password", "admin888", "txt_CheckCode", Blog.CheckCode(tom, "login"), "btn_Login", "login");
+            Assert.Contains("<b>Tom&amp;Jerry</b>", tom.Get("Default.aspx").Body);
         }
 
         [Fact]
@@ -60,6 +66,8 @@ namespace telrevex.Tests
         [Fact]
         public void U3_profile_saves_its_fields_and_the_password_only_with_the_current_one()
         {
+            string other = Blog.Unique("same");
+            site.Sql("INSERT INTO blog_User (user_name, user_password) VALUES ('" + other + "', '171469E80D32C0559F88')");
             Browser b = Blog.Admin(site);
             Answer page = b.Get("Default.aspx?act=UserEdit", "Default.aspx");
             Answer saved = b.Submit(page, "txt_Password", "admin888", "txt_NewPassword", "admin999", "txt_ReNewPassword", "admin999",
@@ -68,6 +76,7 @@ namespace telrevex.Tests
             Assert.Contains("用户资料已更新", saved.Body);
             Assert.Equal("me@localhost|http://me.invalid/|2|2|1",
                 site.Sql("SELECT user_email || '|' || user_homepage || '|' || user_groupID || '|' || user_gender || '|' || user_hideEmail FROM blog_User WHERE user_name = 'admin'"));
+            Assert.Equal("|171469E80D32C0559F88", site.Sql("SELECT user_email || '|' || user_password FROM blog_User WHERE user_name = '" + other + "'"));
 
             page = b.Get("Default.aspx?act=UserEdit", "Default.aspx");
             Answer wrong = b.Submit(page, "txt_Password", "admin888", "txt_NewPassword", "", "txt_ReNewPassword", "", "txt_Email", "",
@@ -86,9 +95,15 @@ namespace telrevex.Tests
             foreach (string url in new[] { "Default.aspx?act=UserEdit", "BlogEdit.aspx", "BlogEdit.aspx?act=Edit&id=1",
                 "BlogEdit.aspx?act=GbEdit&id=1", "Admin.aspx?in=Settings", "Item_Delete.ashx?act=Delete&id=1" })
             {
-                Answer answer = new Browser(site.BaseUrl).Get(url, "Default.aspx");
-                Assert.EndsWith("BlogEdit.aspx?act=ErrMsg", answer.Url);
-                Assert.Contains(Blog.NoRights, answer.Body);
+                // a blUser cookie that no login wrote is no login
+                Browser named = new Browser(site.BaseUrl);
+                named.Cookies.Add(new Uri(site.BaseUrl), new System.Net.Cookie("blUser", "admin"));
+                foreach (Browser visitor in new[] { new Browser(site.BaseUrl), named })
+                {
+                    Answer answer = visitor.Get(url, "Default.aspx");
+                    Assert.EndsWith("BlogEdit.aspx?act=ErrMsg", answer.Url);
+                    Assert.Contains(Blog.NoRights, answer.Body);
+                }
             }
         }
 

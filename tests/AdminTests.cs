@@ -49,9 +49,9 @@ namespace telrevex.Tests
         {
             Browser admin = Blog.Admin(site);
             Answer page = admin.Get("Admin.aspx?in=Links", "Default.aspx");
-            admin.Submit(page, "name", "Mono", "link", "http://www.mono-project.com/", "rss", "",
+            admin.Submit(page, "name", "Mono, .NET", "link", "http://www.mono-project.com/", "rss", "",
                 "name", "New link", "link", "http://new.invalid/", "rss", "http://new.invalid/rss", "ddl_Action", "update", "btn_Execute", "go");
-            Assert.Equal("Mono|New link", site.Sql("SELECT group_concat(lnk_Name, '|') FROM blog_Link"));
+            Assert.Equal("Mono, .NET|New link", site.Sql("SELECT group_concat(lnk_Name, '|') FROM blog_Link"));
             Assert.Contains("http://new.invalid/\">New link", admin.Get("Default.aspx").Body);
 
             page = admin.Get("Admin.aspx?in=Links", "Default.aspx");
@@ -92,7 +92,9 @@ namespace telrevex.Tests
             Answer deleted = admin.Get("Admin.aspx?in=Attachment&act=Delete&file=2026/note.txt", "Admin.aspx?in=Attachment");
             Assert.Contains("附件删除成功", deleted.Body);
             Assert.False(File.Exists(Path.Combine(site.Root, "uploads/2026/note.txt")));
-            Assert.Contains("附件不存在", admin.Get("Admin.aspx?in=Attachment&act=Delete&file=2026/note.txt", "Admin.aspx?in=Attachment").Body);
+            Answer missing = admin.Get("Admin.aspx?in=Attachment&act=Delete&file=2026/note.txt", "Admin.aspx?in=Attachment&from=it's");
+            Assert.Contains("附件不存在", missing.Body);
+            Assert.Contains("from=it\\u0027s'", missing.Body);
         }
 
         [Fact]
@@ -101,11 +103,11 @@ namespace telrevex.Tests
             Browser admin = Blog.Admin(site);
             Answer page = admin.Get("Admin.aspx?in=Category", "Default.aspx");
             Assert.Contains("value=\"Default\"", page.Body);
-            admin.Submit(page, "name", "Default", "order", "2", "name", "Notes", "order", "1", "ddl_Action", "update", "btn_Execute", "go");
-            Assert.Equal("Notes:1|Default:2", site.Sql("SELECT group_concat(cat_name || ':' || cat_order, '|') FROM (SELECT * FROM blog_Category ORDER BY cat_order)"));
+            admin.Submit(page, "name", "Default", "order", "2", "name", "Notes, misc", "order", "1", "ddl_Action", "update", "btn_Execute", "go");
+            Assert.Equal("Notes, misc:1|Default:2", site.Sql("SELECT group_concat(cat_name || ':' || cat_order, '|') FROM (SELECT * FROM blog_Category ORDER BY cat_order)"));
             Assert.Contains("Default.aspx?cat=", admin.Get("Default.aspx").Body.Split(new[] { "Notes" }, System.StringSplitOptions.None)[0]);
 
-            string notes = site.Sql("SELECT cat_id FROM blog_Category WHERE cat_name = 'Notes'");
+            string notes = site.Sql("SELECT cat_id FROM blog_Category WHERE cat_name = 'Notes, misc'");
             int article = Blog.NewArticle(site, admin, Blog.Unique("noted"), "body", "ddl_log_catid", notes);
             Blog.Comment(new Browser(site.BaseUrl), article, "c", "c@localhost", "noted comment");
             page = admin.Get("Admin.aspx?in=Category", "Default.aspx");

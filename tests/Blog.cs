@@ -11,7 +11,7 @@ namespace telrevex.Tests
         public static string CheckCode(Browser b, string form)
         {
             b.Get("CheckCode.ashx?name=" + form);
-            return b.Cookie("CheckCode_" + form);
+            return b.Get("SessionCode.ashx?name=" + form).Body;
         }
 
         public static Browser Admin(SiteFixture site)

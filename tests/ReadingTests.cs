@@ -62,13 +62,14 @@ namespace telrevex.Tests
             string word = Blog.Unique("paged");
             site.Sql("WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 170) " +
                 "INSERT INTO blog_Article (log_catID, log_title, log_author, log_content, log_postTime, log_mode) " +
-                "SELECT 1, '" + word + "' || i, 'admin', 'text', datetime('2000-01-01', '+' || i || ' minutes'), 1 FROM n");
+                "SELECT 1, '" + word + "' || i, 'admin', 'text & more', datetime('2000-01-01', '+' || i || ' minutes'), 1 FROM n");
             string page16 = b.Get("Default.aspx?q=" + word + "&page=16").Body;
             Assert.Contains(word + "11<", page16);
             Assert.DoesNotContain(word + "21<", page16);
             Assert.Contains("?page=1&q=" + word + "\"> &lt;&lt;", page16);
             Assert.Contains("?page=17&q=" + word + "\"> &gt;&gt;", page16);
             Assert.Contains("<span class=\"pagelink-current\">16</span>", page16);
+            Assert.Contains("?page=17&q=t+%26+m\"> &gt;&gt;", b.Get("Default.aspx?q=t+%26+m&page=16").Body);
         }
 
         [Fact]
@@ -223,6 +224,12 @@ namespace telrevex.Tests
             Assert.Contains("doSearch()", page);
             Assert.Contains("在线", page);
             Assert.Contains("http://www.mono-project.com/\">Mono Project", page);
+
+            Browser b = new Browser(site.BaseUrl);
+            Answer january = b.Get("Default.aspx?M=1&Y=2025");   // V: days since 2000-01-01, 9163 February 2025, 9191 March
+            Assert.Contains("'calendar','V9163'", january.Body);
+            Answer february = b.Submit(january, "__EVENTTARGET", "calendar", "__EVENTARGUMENT", "V9163");
+            Assert.Contains("'calendar','V9191'", february.Body);
         }
 
         [Fact]
@@ -260,15 +267,28 @@ namespace telrevex.Tests
         }
 
         [Fact]
-        public void U6_check_code_is_four_digits_in_its_forms_cookie_drawn_as_an_image()
+        public void U6_check_code_is_four_digits_kept_in_the_session_drawn_as_an_image()
         {
             Browser b = new Browser(site.BaseUrl);
             foreach (string form in new[] { "login", "comm", "msg", "ue" })
             {
                 Answer image = b.Get("CheckCode.ashx?name=" + form);
                 Assert.Equal("PNG", image.Body.Substring(1, 3));
-                Assert.Matches("^[0-9]{4}$", b.Cookie("CheckCode_" + form));
+                Assert.Null(b.Cookie("CheckCode_" + form));
+                Assert.Matches("^[0-9]{4}$", b.Get("SessionCode.ashx?name=" + form).Body);
             }
+
+            // a code in a cookie that the browser was given by no one is no code
+            Browser own = new Browser(site.BaseUrl);
+            foreach (string form in new[] { "login", "comm", "msg" })
+                own.Cookies.Add(new Uri(site.BaseUrl), new Cookie("CheckCode_" + form, "1234"));
+            int id = Blog.NewArticle(site, Blog.Admin(site), Blog.Unique("coded"), "body");
+            Assert.Contains("验证码错误", own.Submit(own.Get("Default.aspx"), "txt_UserName", "admin", "txt_Password", "admin888",
+                "txt_CheckCode", "1234", "btn_Login", "login").Body);
+            Assert.Contains("验证码错误", own.Submit(own.Get("PermaLink.aspx?id=" + id), "txt_comm_username", "v", "txt_comm_Email", "v@localhost",
+                "message", "text", "txt_CheckCode", "1234", "btn_Save", "post").Body);
+            Assert.Contains("验证码错误", own.Submit(own.Get("Default.aspx?act=Gb"), "txt_gb_username", "g", "txt_gb_Email", "g@localhost",
+                "message", "x", "txt_CheckCode", "1234", "btn_Save", "post").Body);
         }
 
         /// <summary>Opens a list and follows its page navigation's "2" link.</summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace telrevex.Tests
 {
     /// <summary>Starts the site with the README's start script on a temporary copy of the web root
-    /// with a fresh data file, and stops it at the end.</summary>
+    /// with a fresh data file and the tests' SessionCode.ashx, and stops it at the end.</summary>
     public class SiteFixture : IDisposable
     {
         public readonly string Root;
@@ -23,6 +23,7 @@ namespace telrevex.Tests
                 repo = Path.GetDirectoryName(repo.TrimEnd('/'));
             Root = Path.Combine(Path.GetTempPath(), "telrevex-" + Guid.NewGuid().ToString("N"));
             Copy(Path.Combine(repo, "web"), Root);
+            File.Copy(Path.Combine(repo, "tests/SessionCode.ashx"), Path.Combine(Root, "SessionCode.ashx"));
 
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

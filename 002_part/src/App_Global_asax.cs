@@ -27,6 +27,12 @@ public class global_asax : System.Web.HttpApplication
            
         }
 
+        private void Application_BeginRequest(object sender, EventArgs e)
+        {
+            // blUser without its signature is not a login
+            telrevex.UserModule.User_Cookie_Check(this.Request);
+        }
+
         private void Application_End(object sender, EventArgs e)
         {
             //  Code that runs on application shutdown

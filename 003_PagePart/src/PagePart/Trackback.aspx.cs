@@ -121,7 +121,7 @@ namespace telrevex
             }
             else
             {
-                Page_Navigate = new WebRuntime().Page_Navigate(objPds.PageCount, gotoPageNo, "&act=List&q=" + Key);
+                Page_Navigate = new WebRuntime().Page_Navigate(objPds.PageCount, gotoPageNo, "&act=List&q=" + HttpUtility.UrlEncode(Key));
             }
             ltl_Page_Head_Navigate.Text = Page_Navigate;
             ltl_Page_Foot_Navigate.Text = Page_Navigate;

@@ -147,7 +147,7 @@ namespace telrevex
             if (comm_Email.Trim() == "") errStr += string.Format("<li>{0}</li>", lan.T_email_invalid);
             if (comm_content.Trim() == "") errStr += string.Format("<li>{0}</li>", lan.T_content_blank);
 
-            if (Request.Cookies["CheckCode_comm"] == null || comm_check_code != Request.Cookies["CheckCode_comm"].Value) errStr += string.Format("<li>{0}</li>", lan.T_scode_invalid);
+            if (Session["CheckCode_comm"] == null || comm_check_code != Session["CheckCode_comm"].ToString()) errStr += string.Format("<li>{0}</li>", lan.T_scode_invalid);
 
             if (errStr != "")
             {

@@ -45,16 +45,16 @@ namespace telrevex
             switch (searchType.SelectedValue)
             {
                 case "articles":
-                    Response.Redirect("Default.aspx?q=" + q.Text);
+                    Response.Redirect("Default.aspx?q=" + Server.UrlEncode(q.Text));
                     break;
                 case "comments":
-                    Response.Redirect("Default.aspx?act=Comment&q=" + q.Text);
+                    Response.Redirect("Default.aspx?act=Comment&q=" + Server.UrlEncode(q.Text));
                     break;
                 case "guestbook":
-                    Response.Redirect("Default.aspx?act=Gb&q=" + q.Text);
+                    Response.Redirect("Default.aspx?act=Gb&q=" + Server.UrlEncode(q.Text));
                     break;
                 case "trackbacks":
-                    Response.Redirect("Trackback.aspx?act=List&q=" + q.Text);
+                    Response.Redirect("Trackback.aspx?act=List&q=" + Server.UrlEncode(q.Text));
                     break;
             }
         }

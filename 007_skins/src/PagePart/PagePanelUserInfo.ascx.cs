@@ -34,7 +34,7 @@ namespace telrevex
             {
                 btn_Save_Change.Text = lan.T_save_change;
 
-                ltl_UserName.Text = Request.Cookies["blUser"].Value;
+                ltl_UserName.Text = HttpUtility.HtmlEncode(Request.Cookies["blUser"].Value);
 
                 ListItem listItem = new ListItem(lan.T_gender0, "0");
                 listItem.Selected = true;
@@ -68,7 +68,7 @@ namespace telrevex
 
             // 验证有效性
             if (current_pwd.Trim() == "") errStr += string.Format("<li>{0}</li>", lan.T_password_invalid);
-            if (Request.Cookies["CheckCode_ue"] == null || check_code != Request.Cookies["CheckCode_ue"].Value) errStr += string.Format("<li>{0}</li>", lan.T_scode_invalid);
+            if (Session["CheckCode_ue"] == null || check_code != Session["CheckCode_ue"].ToString()) errStr += string.Format("<li>{0}</li>", lan.T_scode_invalid);
             if (new_pwd != "" && re_new_pwd != new_pwd) errStr += string.Format("<li>{0}</li>", lan.T_old_password_invalid);
 
             if (errStr != "")
@@ -99,6 +99,7 @@ namespace telrevex
             blogData.DbParameterAdd("user_hideEmail", user_hideEmail.ToString(), OleDbType.TinyInt);
             if (new_pwd != "")
                 blogData.DbParameterAdd("user_password", new_pwd, OleDbType.VarChar);
+            blogData.DbConditionAdd("user_name", username, OleDbType.VarChar);
             blogData.DbConditionAdd("user_password", user_password, OleDbType.VarChar);
 
             int AffectedRows = blogData.ExecuteUpdate();

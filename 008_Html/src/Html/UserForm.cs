@@ -2,7 +2,9 @@ using System.Data.OleDb;
 using Prirolor.DataHandle.OleDb;
 using telrevex.CharsHandle;
 using telrevex.Language;
+using System.Text;
 using System.Web;
+using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -26,6 +28,28 @@ namespace telrevex
 				blcache["ErrMessage"]="";
 				blcache["ErrCategory"]=new UserModule().lan.T_no_rights;
 				blresponse.Redirect("BlogEdit.aspx?act=ErrMsg");
+			}
+		}
+
+		/// <summary>
+		/// 登录时随 blUser 写入的签名cookie blUserSign, 以服务器的 machineKey 生成, 有效期相同
+		/// </summary>
+		public static HttpCookie User_Sign(HttpCookie blUser)
+		{
+			HttpCookie blUserSign = new HttpCookie("blUserSign", MachineKey.Encode(Encoding.UTF8.GetBytes(blUser.Value), MachineKeyProtection.Validation));
+			blUserSign.Expires = blUser.Expires;
+			return blUserSign;
+		}
+
+		/// <summary>
+		/// 每个请求开始时检查: 没有正确签名的 blUser 从请求中去掉, 视为未登录
+		/// </summary>
+		public static void User_Cookie_Check(HttpRequest blrequest)
+		{
+			HttpCookie blUser = blrequest.Cookies["blUser"], blUserSign = blrequest.Cookies["blUserSign"];
+			if (blUser != null && (blUserSign == null || blUserSign.Value != User_Sign(blUser).Value))
+			{
+				blrequest.Cookies.Remove("blUser");
 			}
 		}
 	}

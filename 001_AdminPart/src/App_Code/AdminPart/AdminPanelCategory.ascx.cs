@@ -53,9 +53,9 @@ namespace telrevex
 
         private void Category_Update()
         {
-            string[] edit_id = Request.Form["id"].Split(',');
-            string[] edit_name = Request.Form["name"].Split(',');
-            string[] edit_order = Request.Form["order"].Split(',');
+            string[] edit_id = Request.Form.GetValues("id");
+            string[] edit_name = Request.Form.GetValues("name");
+            string[] edit_order = Request.Form.GetValues("order");
 
             Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
             for (int i = 0; i < edit_id.Length; i++)

@@ -55,10 +55,10 @@ namespace telrevex
 
         private void Link_Update()
         {
-            string[] edit_id = Request.Form["id"].Split(',');
-            string[] edit_name = Request.Form["name"].Split(',');
-            string[] edit_link = Request.Form["link"].Split(',');
-            string[] edit_rss = Request.Form["rss"].Split(',');
+            string[] edit_id = Request.Form.GetValues("id");
+            string[] edit_name = Request.Form.GetValues("name");
+            string[] edit_link = Request.Form.GetValues("link");
+            string[] edit_rss = Request.Form.GetValues("rss");
 
             Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
             for (int i = 0; i < edit_id.Length; i++)

@@ -56,9 +56,9 @@ namespace telrevex
 
         private void Smilies_Update()
         {
-            string[] edit_id = Request.Form["id"].Split(',');
-            string[] edit_image = Request.Form["image"].Split(',');
-            string[] edit_code = Request.Form["code"].Split(',');
+            string[] edit_id = Request.Form.GetValues("id");
+            string[] edit_image = Request.Form.GetValues("image");
+            string[] edit_code = Request.Form.GetValues("code");
 
             Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
             for (int i = 0; i < edit_id.Length; i++)

@@ -3,13 +3,14 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Web;
+using System.Web.SessionState;
 
 namespace telrevex.HttpHandle
 {
     ///
-    ///验证码: 4 位阿拉伯数字, 写入表单所查的 cookie CheckCode_{name} (login, comm, msg, ue), 以图片输出
+    ///验证码: 4 位阿拉伯数字, 存入表单所查的 Session CheckCode_{name} (login, comm, msg, ue), 以图片输出
     ///
-    public class CheckCode : IHttpHandler
+    public class CheckCode : IHttpHandler, IRequiresSessionState
     {
         public bool IsReusable
         {
@@ -19,7 +20,7 @@ namespace telrevex.HttpHandle
         public void ProcessRequest(HttpContext context)
         {
             string code = new Random().Next(0, 10000).ToString("0000");
-            context.Response.Cookies.Add(new HttpCookie("CheckCode_" + context.Request.QueryString["name"], code));
+            context.Session["CheckCode_" + context.Request.QueryString["name"]] = code;
 
             using (Bitmap image = new Bitmap(50, 20))
             using (Graphics g = Graphics.FromImage(image))

@@ -105,7 +105,7 @@ namespace telrevex
                 }
                 else
                 {
-                    _PageNavigate = WebR.Page_Navigate(objPage.PageCount, _page, "&act=Comment&q=" + _q);
+                    _PageNavigate = WebR.Page_Navigate(objPage.PageCount, _page, "&act=Comment&q=" + HttpUtility.UrlEncode(_q));
                 }
                 ltl_Page_Head_Navigate.Text = _PageNavigate;
                 ltl_Page_Foot_Navigate.Text = _PageNavigate;

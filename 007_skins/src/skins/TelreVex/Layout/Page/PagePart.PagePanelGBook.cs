@@ -112,7 +112,7 @@ namespace telrevex
                     }
                     else
                     {
-                        _PageNavigate = WebR.Page_Navigate(objPage.PageCount, _page, "&act=Gb&q=" + _q);
+                        _PageNavigate = WebR.Page_Navigate(objPage.PageCount, _page, "&act=Gb&q=" + HttpUtility.UrlEncode(_q));
                     }
                     ltl_Page_Head_Navigate.Text = _PageNavigate;
                     ltl_Page_Foot_Navigate.Text = _PageNavigate;
@@ -173,7 +173,7 @@ namespace telrevex
             {
                 _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_content_blank);
             }
-            if (Request.Cookies["CheckCode_msg"] == null || _CheckCode != Request.Cookies["CheckCode_msg"].Value)
+            if (Session["CheckCode_msg"] == null || _CheckCode != Session["CheckCode_msg"].ToString())
             {
                 _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_scode_invalid);
             }

@@ -69,7 +69,7 @@ namespace telrevex
             {
                 _T_IsNot_Input = string.Format("<li>{0}</li>", lan.T_content_blank);
             }
-            if (Request.Cookies["CheckCode_msg"] == null || _CheckCode != Request.Cookies["CheckCode_msg"].Value)
+            if (Session["CheckCode_msg"] == null || _CheckCode != Session["CheckCode_msg"].ToString())
             {
                 _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_scode_invalid);
             }

@@ -42,7 +42,7 @@ namespace telrevex
                 if (Request.Cookies["blUser"] != null)
                 {
                     this.UserStateView.ActiveViewIndex = 1; //用户已经登录
-                    this.ltl_UserName.Text = Request.Cookies["blUser"].Value;
+                    this.ltl_UserName.Text = HttpUtility.HtmlEncode(Request.Cookies["blUser"].Value);
                 }
                 else
                 {
@@ -75,7 +75,7 @@ namespace telrevex
             {
                 _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_password_invalid);
             }
-            if ((Request.Cookies["CheckCode_login"] == null) || (_CheckCode != Request.Cookies["CheckCode_login"].Value))
+            if ((Session["CheckCode_login"] == null) || (_CheckCode != Session["CheckCode_login"].ToString()))
             {
                 _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_scode_invalid);
             }
@@ -101,6 +101,7 @@ namespace telrevex
                 HttpCookie blUser = new HttpCookie("blUser", _UserName);
                 blUser.Expires = DateTime.MinValue;
                 Response.Cookies.Add(blUser);
+                Response.Cookies.Add(UserModule.User_Sign(blUser));
                 #endregion
                 Cache["MsgBoxUrl"] = Request.UrlReferrer.ToString();
                 Cache["MsgBoxMessage"] = lan.T_login_already;

@@ -68,7 +68,7 @@ namespace telrevex
             {
                 _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_password_invalid);
             }
-            if ((Request.Cookies["CheckCode_login"] == null) || (_CheckCode != Request.Cookies["CheckCode_login"].Value))
+            if ((Session["CheckCode_login"] == null) || (_CheckCode != Session["CheckCode_login"].ToString()))
             {
                 _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_scode_invalid);
             }
@@ -101,6 +101,7 @@ namespace telrevex
                     blUser.Expires = System.DateTime.Now.AddDays(_CookiesDay);
                 }
                 Response.Cookies.Add(blUser);
+                Response.Cookies.Add(UserModule.User_Sign(blUser));
                 #endregion
                 Cache["MsgBoxUrl"] = Request.UrlReferrer.ToString();
                 Cache["MsgBoxMessage"] = lan.T_login_already;

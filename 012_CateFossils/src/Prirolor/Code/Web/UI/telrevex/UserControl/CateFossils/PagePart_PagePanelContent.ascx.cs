@@ -199,7 +199,7 @@ namespace telrevex
                 }
                 if (q != "")
                 {
-                    pg_str = new WebRuntime().Page_Navigate(PDS.PageCount, int.Parse(ViewPage), "&q=" + q);
+                    pg_str = new WebRuntime().Page_Navigate(PDS.PageCount, int.Parse(ViewPage), "&q=" + HttpUtility.UrlEncode(q));
                 }
                 if (Selected == "true")
                 {
