@@ -20,7 +20,7 @@ namespace telrevex
         protected void Page_Load(object sender, EventArgs e)
         {
             UserModule.User_State_Check();
-            Control mCtl_Admin = new Control();
+            Control mCtl_Admin;
             switch (Request.QueryString["in"])
             {
                 case "Announce":

@@ -75,8 +75,7 @@ namespace telrevex
                 dh.Close();
 
                 //缓存清除
-                BlogDefaultLayout layClear = new BlogDefaultLayout();
-                layClear.PageCacheClear("Page");
+                new BlogDefaultLayout().PageCacheClear("Page");
 
                 Response.Redirect(Request.UrlReferrer.ToString());
             }

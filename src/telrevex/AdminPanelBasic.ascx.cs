@@ -23,8 +23,7 @@ namespace telrevex
         protected void lbtn_CacheClear_Click(object sender, EventArgs e)
         {
             //缓存清除
-            BlogDefaultLayout layClear = new BlogDefaultLayout();
-            layClear.PageCacheClear("All");
+            new BlogDefaultLayout().PageCacheClear("All");
 
             Response.Redirect(Request.UrlReferrer.ToString());
         }

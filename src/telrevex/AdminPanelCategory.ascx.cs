@@ -45,8 +45,7 @@ namespace telrevex
             }
 
             //缓存清除
-            BlogDefaultLayout layClear = new BlogDefaultLayout();
-            layClear.PageCacheClear("Page");
+            new BlogDefaultLayout().PageCacheClear("Page");
 
             Response.Redirect(Request.UrlReferrer.ToString());
         }

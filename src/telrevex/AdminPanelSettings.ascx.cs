@@ -74,8 +74,7 @@ namespace telrevex
             dh.Close();
 
             //缓存清除, 使设置生效
-            BlogDefaultLayout layClear = new BlogDefaultLayout();
-            layClear.PageCacheClear("All");
+            new BlogDefaultLayout().PageCacheClear("All");
 
             Response.Redirect(Request.UrlReferrer.ToString());
         }

@@ -26,7 +26,6 @@ namespace telrevex
                 Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
                 dh.TargetTableName = "blog_Smilies";
                 dh.DbSelectArrayFields = "sm_id";
-                dh.ExecuteDataSet();
                 rptList.DataSource = dh.ExecuteDataSet().Tables[0].DefaultView;
                 rptList.DataBind();
                 dh.Close();
@@ -48,8 +47,7 @@ namespace telrevex
             }
 
             //缓存清除
-            BlogDefaultLayout layClear = new BlogDefaultLayout();
-            layClear.PageCacheClear("Page");
+            new BlogDefaultLayout().PageCacheClear("Page");
 
             Response.Redirect(Request.UrlReferrer.ToString());
         }

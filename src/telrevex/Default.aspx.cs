@@ -97,7 +97,7 @@ namespace telrevex
             if (Request.Cookies["blUser"] != null)
             {
                 HttpCookie CookieDel = new HttpCookie("blUser");
-                CookieDel.Expires = System.DateTime.Now.AddDays(-1); ;
+                CookieDel.Expires = System.DateTime.Now.AddDays(-1);
                 Response.Cookies.Add(CookieDel);
             }
             Cache["MsgBoxUrl"] = Request.UrlReferrer.ToString();

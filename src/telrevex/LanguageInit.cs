@@ -17,7 +17,7 @@ namespace telrevex
 		{
 			if (HttpContext.Current.Cache["Language"]==null)
 			{
-				BlogDefaultLayout blog = new BlogDefaultLayout();
+				new BlogDefaultLayout();
 			}
 			lan = new BLanguage(HttpContext.Current.Cache["Language"].ToString());
 		}
@@ -35,7 +35,7 @@ namespace telrevex
 		{
 			if (HttpContext.Current.Cache["Language"]==null)
 			{
-				BlogDefaultLayout blog = new BlogDefaultLayout();
+				new BlogDefaultLayout();
 			}
 			lan = new BLanguage(HttpContext.Current.Cache["Language"].ToString());
 		}
@@ -48,7 +48,7 @@ namespace telrevex
 		{
 			if (HttpContext.Current.Cache["Language"]==null)
 			{
-				BlogDefaultLayout blog = new BlogDefaultLayout();
+				new BlogDefaultLayout();
 			}
 			lan = new BLanguage(HttpContext.Current.Cache["Language"].ToString());
 		}

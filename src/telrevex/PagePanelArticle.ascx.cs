@@ -56,8 +56,6 @@ namespace telrevex
                 Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
                 blogData.ExecuteSqlSentence("UPDATE blog_Article SET log_viewCount = log_viewCount + 1 WHERE log_id = " + Blog_id);
 
-                Admin_Opt = Admin_Opt.Replace("$log_id$", Blog_id.ToString());
-
                 blogData.TargetTableName = "blog_Article, blog_Category";
                 blogData.DbSelectRecordFields = "log_title, log_author, log_trackbackURL, log_content, log_postTime, log_commentCount, log_viewCount, log_trackbackCount, cat_id, cat_name";
                 blogData.DbConditionAdd("log_catID = cat_id", "", OleDbType.VarChar);
@@ -180,8 +178,7 @@ namespace telrevex
 
             blogData.Close();
 
-            telrevex.Layout.BlogDefaultLayout blogLayout = new telrevex.Layout.BlogDefaultLayout();
-            blogLayout.PageCacheClear("Page");
+            new telrevex.Layout.BlogDefaultLayout().PageCacheClear("Page");
 
             Response.Redirect(Request.UrlReferrer.ToString());
         }
@@ -190,7 +187,7 @@ namespace telrevex
             if (Request.Cookies["blUser"] != null)
                 return Admin_Opt.Replace("$comm_id$", comm_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
             else
-                return ("");
+                return "";
         }
     }
 }

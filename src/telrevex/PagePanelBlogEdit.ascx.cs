@@ -64,12 +64,11 @@ namespace telrevex
 
                 log_catID = ddl_log_catid.SelectedValue;
                 log_title = txt_log_title.Text;
-                log_author = Request.Cookies["blUser"].Value.ToString();
+                log_author = Request.Cookies["blUser"].Value;
                 log_trackbackURL = txt_log_trackbackurl.Text;
                 log_content = fckMessage.Value;
                 log_mode = byte.Parse(ddl_log_mode.SelectedValue);
                 log_ip = Request.UserHostAddress;
-                log_mode = byte.Parse(ddl_log_mode.SelectedValue);
 
                 if (Request.QueryString["id"] != null && Request.QueryString["id"] != "")
                     log_id = int.Parse(Request.QueryString["id"]);
@@ -91,10 +90,10 @@ namespace telrevex
                 else
                     log_postTime = txt_log_postTime.Text;
 
-                    if (log_title.Trim() == "")
-                        errStr += string.Format("<li>{0}</li>", lan.T_title_invalid);
-                    if (log_content.Trim() == "")
-                        errStr += string.Format("<li>{0}</li>", lan.T_content_blank);
+                if (log_title.Trim() == "")
+                    errStr += string.Format("<li>{0}</li>", lan.T_title_invalid);
+                if (log_content.Trim() == "")
+                    errStr += string.Format("<li>{0}</li>", lan.T_content_blank);
 
                 if (errStr != "")
                 {
@@ -117,7 +116,7 @@ namespace telrevex
                 blogData.DbParameterAdd("log_mode", log_mode.ToString(), OleDbType.TinyInt);
                 blogData.DbParameterAdd("log_locked", log_locked.ToString(), OleDbType.TinyInt);
                 blogData.DbParameterAdd("log_selected", log_selected.ToString(), OleDbType.TinyInt);
-                blogData.DbParameterAdd("log_postTime", log_postTime.ToString(), OleDbType.Date);
+                blogData.DbParameterAdd("log_postTime", log_postTime, OleDbType.Date);
                 blogData.DbParameterAdd("log_ip", log_ip, OleDbType.VarChar);
 
                 if (log_id > 0)
@@ -125,11 +124,10 @@ namespace telrevex
                     blogData.DbConditionAdd("log_id", log_id.ToString(), OleDbType.BigInt);
                     blogData.ExecuteUpdate();
                 }
-                    else
-                        blogData.ExecuteInsert();
+                else
+                    blogData.ExecuteInsert();
 
-                telrevex.Layout.BlogDefaultLayout blogLayout = new telrevex.Layout.BlogDefaultLayout();
-                blogLayout.PageCacheClear("Page");
+                new telrevex.Layout.BlogDefaultLayout().PageCacheClear("Page");
 
                 if (log_id == 0)
                 {

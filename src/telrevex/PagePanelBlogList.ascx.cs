@@ -59,7 +59,7 @@ namespace telrevex
                 //date
                 if (Request.QueryString["date"] != null && Request.QueryString["date"] != "")
                 {
-                    ViewDate = DateTime.Parse(Request.QueryString["date"].ToString());
+                    ViewDate = DateTime.Parse(Request.QueryString["date"]);
                 }
                 else
                 {
@@ -69,7 +69,7 @@ namespace telrevex
                 //cat
                 if (Request.QueryString["cat"] != null && Request.QueryString["cat"] != "")
                 {
-                    ViewCat = int.Parse(Request.QueryString["cat"].ToString());
+                    ViewCat = int.Parse(Request.QueryString["cat"]);
                 }
                 else
                 {
@@ -79,7 +79,7 @@ namespace telrevex
                 //q
                 if (Request.QueryString["q"] != null && Request.QueryString["q"] != "")
                 {
-                    q = Request.QueryString["q"].ToString();
+                    q = Request.QueryString["q"];
                 }
                 else
                 {
@@ -89,7 +89,7 @@ namespace telrevex
                 //Selected
                 if (Request.QueryString["Selected"] != null && Request.QueryString["Selected"] != "")
                 {
-                    Selected = Request.QueryString["Selected"].ToString();
+                    Selected = Request.QueryString["Selected"];
                 }
                 else
                 {

@@ -9,7 +9,6 @@ using System.Web.Profile;
 using System.Web.Caching;
 using System.Data.OleDb;
 using Prirolor.DataHandle.OleDb;
-using telrevex;
 
 namespace telrevex
 {

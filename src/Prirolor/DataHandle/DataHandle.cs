@@ -222,8 +222,7 @@ namespace Prirolor.DataHandle.SqlClient
 
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentences;
-                int AffectObjects = cmd.ExecuteNonQuery();
-                return AffectObjects;
+                return cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -247,8 +246,7 @@ namespace Prirolor.DataHandle.SqlClient
 
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentence;
-                int AffectObjects = cmd.ExecuteNonQuery();
-                return AffectObjects;
+                return cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -277,8 +275,7 @@ namespace Prirolor.DataHandle.SqlClient
 
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentence;
-                int AffectObjects = cmd.ExecuteNonQuery();
-                return AffectObjects;
+                return cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -296,7 +293,6 @@ namespace Prirolor.DataHandle.SqlClient
             {
                 string strf = "";
                 string strv = "";
-                int AffectObjects;
 
                 if (TargetTable == "")
                 {
@@ -322,8 +318,7 @@ namespace Prirolor.DataHandle.SqlClient
                 SqlSentence = string.Format("INSERT INTO {0} ({1}) VALUES ({2})", TargetTable, strf, strv);
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentence;
-                AffectObjects = cmd.ExecuteNonQuery();
-                return AffectObjects;
+                return cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -577,7 +572,7 @@ namespace Prirolor.DataHandle.SqlClient
             try
             {
                 cmd = new System.Data.SqlClient.SqlCommand();
-                conn = new System.Data.SqlClient.SqlConnection(ConfigurationManager.ConnectionStrings["Prirolor.DataHandle.SqlClient"].ConnectionString.ToString());
+                conn = new System.Data.SqlClient.SqlConnection(ConfigurationManager.ConnectionStrings["Prirolor.DataHandle.SqlClient"].ConnectionString);
                 opc = cmd.Parameters;
                 if (conn.State == ConnectionState.Closed)
                 {
@@ -1056,8 +1051,7 @@ namespace Prirolor.DataHandle.OleDb
 
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentences;
-                int AffectObjects = cmd.ExecuteNonQuery();
-                return AffectObjects;
+                return cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -1081,8 +1075,7 @@ namespace Prirolor.DataHandle.OleDb
 
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentence;
-                int AffectObjects = cmd.ExecuteNonQuery();
-                return AffectObjects;
+                return cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -1111,8 +1104,7 @@ namespace Prirolor.DataHandle.OleDb
 
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentence;
-                int AffectObjects = cmd.ExecuteNonQuery();
-                return AffectObjects;
+                return cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -1130,7 +1122,6 @@ namespace Prirolor.DataHandle.OleDb
             {
                 string strf = "";
                 string strv = "";
-                int AffectObjects;
 
                 if (TargetTable == "")
                 {
@@ -1144,20 +1135,19 @@ namespace Prirolor.DataHandle.OleDb
                 {
                     if (strf == "")
                     {
-                        strf = f.ParameterName.ToString();
+                        strf = f.ParameterName;
                         strv = "?";
                     }
                     else
                     {
-                        strf = strf + ", " + f.ParameterName.ToString();
+                        strf = strf + ", " + f.ParameterName;
                         strv = strv + ", ?";
                     }
                 }
                 SqlSentence = string.Format("INSERT INTO {0} ({1}) VALUES ({2})", TargetTable, strf, strv);
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentence;
-                AffectObjects = cmd.ExecuteNonQuery();
-                return AffectObjects;
+                return cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {

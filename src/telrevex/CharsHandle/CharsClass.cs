@@ -412,7 +412,7 @@ namespace telrevex.CharsHandle
             catch (Exception)
             {
             }
-            return re.ToString();
+            return re;
         }
         /// <summary>
         /// 生成随机文件名

@@ -120,7 +120,7 @@ namespace telrevex.Layout
 					cache.Remove(CacheEnum.Key.ToString()); 
 				}
 			}
-			BlogDefaultLayout telrevex = new BlogDefaultLayout(); 
+			new BlogDefaultLayout();
 		}
 	}
 }
