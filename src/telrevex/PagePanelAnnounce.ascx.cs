@@ -42,9 +42,9 @@ namespace telrevex
             }
             else
             {
-                string[] _Temp = Cache["Page_Announce"].ToString().Split('|');
-                ltl_AnnDate.Text = _Temp[0];
-                ltl_AnnContent.Text = _Temp[1];
+                string[] _Announce = Cache["Page_Announce"].ToString().Split('|');
+                ltl_AnnDate.Text = _Announce[0];
+                ltl_AnnContent.Text = _Announce[1];
             }
         }
         #endregion

@@ -19,7 +19,7 @@ namespace telrevex
     public class PagePart_PagePanelGBook : LanguageInit_UserControl
     {
         protected Literal ltl_Page_Head_Navigate;
-        protected Repeater rptTrackback;
+        protected Repeater rptGBook;
         protected Literal ltl_Page_Foot_Navigate;
         protected Repeater rpt_Smilies;
         protected CheckBox chk_gb_hidden;
@@ -100,8 +100,8 @@ namespace telrevex
                 }
                 objPage.CurrentPageIndex = _page - 1;
 
-                rptTrackback.DataSource = objPage;
-                rptTrackback.DataBind();
+                rptGBook.DataSource = objPage;
+                rptGBook.DataBind();
 
                 #region 分頁
                 if (objPage.PageCount > 0)
@@ -149,8 +149,8 @@ namespace telrevex
         {
             // <-----------获得表单信息----------
             string _content, _username, _email, _CheckCode, _ip;
-            byte _hidden = 0x0;
-            string _T_IsNot_Input = "";
+            byte _hidden = 0;
+            string _ErrMessage = "";
             _content = message.Value;
             _username = txt_gb_username.Text;
             _email = txt_gb_Email.Text;
@@ -158,29 +158,29 @@ namespace telrevex
             _ip = Request.UserHostAddress;
             if (chk_gb_hidden.Checked)
             {
-                _hidden = 0x1;
+                _hidden = 1;
             }
             // 检查
             if (_username.Trim() == "")
             {
-                _T_IsNot_Input = string.Format("<li>{0}</li>", lan.T_username_invalid);
+                _ErrMessage = string.Format("<li>{0}</li>", lan.T_username_invalid);
             }
             if (_email.Trim() == "")
             {
-                _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_email_invalid);
+                _ErrMessage += string.Format("<li>{0}</li>", lan.T_email_invalid);
             }
             if (_content.Trim() == "")
             {
-                _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_content_blank);
+                _ErrMessage += string.Format("<li>{0}</li>", lan.T_content_blank);
             }
             if (Session["CheckCode_msg"] == null || _CheckCode != Session["CheckCode_msg"].ToString())
             {
-                _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_scode_invalid);
+                _ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid);
             }
-            if (_T_IsNot_Input != "")
+            if (_ErrMessage != "")
             {
-                _T_IsNot_Input = string.Format("<li>{0}</li>", lan.T_form_incomplete) + _T_IsNot_Input;
-                Cache["ErrMessage"] = _T_IsNot_Input;
+                _ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete) + _ErrMessage;
+                Cache["ErrMessage"] = _ErrMessage;
                 Cache["ErrCategory"] = lan.T_login_error;
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
                 return;

@@ -61,22 +61,22 @@ namespace telrevex
             // <-----------获得表单信息----------
             int _id;
             string _content, _CheckCode;
-            string _T_IsNot_Input = "";
+            string _ErrMessage = "";
             _id = int.Parse(Request.QueryString["id"]);
             _content = message.Value;
             _CheckCode = txt_CheckCode.Text;
             if (_content.Trim() == "")
             {
-                _T_IsNot_Input = string.Format("<li>{0}</li>", lan.T_content_blank);
+                _ErrMessage = string.Format("<li>{0}</li>", lan.T_content_blank);
             }
             if (Session["CheckCode_msg"] == null || _CheckCode != Session["CheckCode_msg"].ToString())
             {
-                _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_scode_invalid);
+                _ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid);
             }
-            if (_T_IsNot_Input != "")
+            if (_ErrMessage != "")
             {
-                _T_IsNot_Input = string.Format("<li>{0}</li>", lan.T_form_incomplete) + _T_IsNot_Input;
-                Cache["ErrMessage"] = _T_IsNot_Input;
+                _ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete) + _ErrMessage;
+                Cache["ErrMessage"] = _ErrMessage;
                 Cache["ErrCategory"] = lan.T_login_error;
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
                 return;
@@ -85,7 +85,7 @@ namespace telrevex
             DataHandle dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
             dh.TargetTableName = "GuestBook";
             dh.DbParameterAdd("gb_reply", _content, System.Data.OleDb.OleDbType.LongVarChar);
-            dh.DbParameterAdd("gb_replyUsername", Request.Cookies["blUser"].Value.ToString(), System.Data.OleDb.OleDbType.VarChar);
+            dh.DbParameterAdd("gb_replyUsername", Request.Cookies["blUser"].Value, System.Data.OleDb.OleDbType.VarChar);
             dh.DbParameterAdd("gb_replyTime=NOW()", "", System.Data.OleDb.OleDbType.VarChar);
             dh.DbConditionAdd("gb_id", _id.ToString(), System.Data.OleDb.OleDbType.BigInt);
             dh.ExecuteUpdate();

@@ -62,33 +62,33 @@ namespace telrevex
         {
             // <--- 获得表单信息 -----
             string _UserName, _Password, _CheckCode;
-            string _T_IsNot_Input = "";
+            string _ErrMessage = "";
             _UserName = this.txt_UserName.Text;
             _Password = this.txt_Password.Text;
             _CheckCode = this.txt_CheckCode.Text;
             // 检查
             if (_UserName.Trim() == "")
             {
-                _T_IsNot_Input = string.Format("<li>{0}</li>", lan.T_username_invalid);
+                _ErrMessage = string.Format("<li>{0}</li>", lan.T_username_invalid);
             }
             if (_Password.Trim() == "")
             {
-                _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_password_invalid);
+                _ErrMessage += string.Format("<li>{0}</li>", lan.T_password_invalid);
             }
             if ((Session["CheckCode_login"] == null) || (_CheckCode != Session["CheckCode_login"].ToString()))
             {
-                _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_scode_invalid);
+                _ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid);
             }
-            if (_T_IsNot_Input != "")
+            if (_ErrMessage != "")
             {
-                _T_IsNot_Input = string.Format("<li>{0}</li>", lan.T_form_incomplete) + _T_IsNot_Input;
-                Cache["ErrMessage"] = _T_IsNot_Input;
+                _ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete) + _ErrMessage;
+                Cache["ErrMessage"] = _ErrMessage;
                 Cache["ErrCategory"] = lan.T_login_error;
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
                 return;
             }
             // 加密处理
-            _Password = (System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(_Password, "md5")).Substring(5, 20).Trim();
+            _Password = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(_Password, "md5").Substring(5, 20).Trim();
             // 登录检查
             DataHandle dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
             dh.TargetTableName = "blog_User";
@@ -111,9 +111,9 @@ namespace telrevex
             {
                 dh.Close();
                 // 登录失败的反馈
-                _T_IsNot_Input = string.Format("<li>{0}</li>", lan.T_form_incomplete);
-                _T_IsNot_Input += string.Format("<li>{0}</li>", lan.T_login_fail);
-                Cache["ErrMessage"] = _T_IsNot_Input;
+                _ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete);
+                _ErrMessage += string.Format("<li>{0}</li>", lan.T_login_fail);
+                Cache["ErrMessage"] = _ErrMessage;
                 Cache["ErrCategory"] = lan.T_login_error;
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }

@@ -79,18 +79,18 @@ namespace telrevex
 			req.Method = "POST";
 			req.ContentType = "application/x-www-form-urlencoded; charset=utf-8";
 
-			string contentType = "";
+			string postData = "";
 
 			if (url != null)
-				contentType += "url=" + HttpUtility.UrlEncode(url);
+				postData += "url=" + HttpUtility.UrlEncode(url);
 			if (blog_name != null)
-				contentType += "&blog_name=" + HttpUtility.UrlEncode(blog_name);
+				postData += "&blog_name=" + HttpUtility.UrlEncode(blog_name);
 			if (title != null)
-				contentType += "&title=" + HttpUtility.UrlEncode(title);
+				postData += "&title=" + HttpUtility.UrlEncode(title);
 			if (excerpt != null)
-				contentType += "&excerpt=" + HttpUtility.UrlEncode(excerpt);
+				postData += "&excerpt=" + HttpUtility.UrlEncode(excerpt);
 
-			byte [] data = Encoding.UTF8.GetBytes(contentType);
+			byte [] data = Encoding.UTF8.GetBytes(postData);
 
 			req.ContentLength = data.Length;
 
@@ -116,10 +116,9 @@ namespace telrevex
 
 		protected string CutLeft(string s,int len)
 		{
-			string str = s;
-			if(str.Length > len)
+			if(s.Length > len)
 			{
-				return str.Substring(0,len - 2) + "......";
+				return s.Substring(0,len - 2) + "......";
 			}
 			else
 			{

@@ -1,7 +1,7 @@
 <%@ Control Language="C#" Inherits="telrevex.PagePart_PagePanelGBook" %>
 <h2><%= lan.T_guestbook %></h2>
 <div class="pagelink"><asp:Literal ID="ltl_Page_Head_Navigate" runat="server" /></div>
-<asp:Repeater ID="rptTrackback" runat="server"><ItemTemplate>
+<asp:Repeater ID="rptGBook" runat="server"><ItemTemplate>
   <div class="message">
     <p><%# Get_Admin_Opt(Eval("gb_id").ToString()) %> <b><%# Eval("gb_username") %></b> | <%# Eval("gb_postTime") %></p>
     <p><%# Eval("gb_content") %></p>

@@ -26,17 +26,16 @@ namespace telrevex.HttpHandle
         private void Application_BeginRequest(object sender, EventArgs e)
         {
             # region define Variable
-            string ip, os, browser, referer, target,goaltimes;
+            string ip, os, browser, referer, target,userAgent;
             # endregion
 
             HttpApplication current = (HttpApplication)sender;
             HttpRequest request = current.Request;
-            HttpResponse response = current.Response;
             ip = request.UserHostAddress;
-            goaltimes = request.UserAgent ?? "";
-            if (goaltimes.IndexOf("(") >= 0 && goaltimes.IndexOf(")") > goaltimes.IndexOf("("))
-                goaltimes = goaltimes.Substring(goaltimes.IndexOf("(") + 1, goaltimes.IndexOf(")") - goaltimes.IndexOf("(") - 1);
-            string[] sArray = goaltimes.Split(';');
+            userAgent = request.UserAgent ?? "";
+            if (userAgent.IndexOf("(") >= 0 && userAgent.IndexOf(")") > userAgent.IndexOf("("))
+                userAgent = userAgent.Substring(userAgent.IndexOf("(") + 1, userAgent.IndexOf(")") - userAgent.IndexOf("(") - 1);
+            string[] sArray = userAgent.Split(';');
             os = Systems(sArray.Length > 2 ? sArray[2] : "");//操作系统
             browser = sArray.Length > 1 ? sArray[1].Replace("MSIE", "Internet Explorer") : "";//浏览器
             if (request.UrlReferrer != null)

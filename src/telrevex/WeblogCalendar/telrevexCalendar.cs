@@ -72,9 +72,9 @@ namespace telrevex.WeblogCalendar
 			e.Cell.Controls.Clear();
 			DateTime Date = e.Day.Date;
 			int DayNumber = Date.Day;
-			ArchiveDataItem dt = new ArchiveDataItem();
+			ArchiveDataItem archive = new ArchiveDataItem();
 			
-			if(e.Day.IsOtherMonth ==false && dt.IsDayOfData(CurrentDate, DayNumber))  //In the day has the data.
+			if(e.Day.IsOtherMonth ==false && archive.IsDayOfData(CurrentDate, DayNumber))  //In the day has the data.
 			{
 				calendar.VisibleDate = CurrentDate;
 				HyperLink link = new HyperLink();

@@ -40,13 +40,13 @@ namespace telrevex.WeblogCalendar.ArchiveDataItemHandle
 			Hashtable htCalendar = new Hashtable();
 			string key = "Date_" + CurrentDate.ToString("yyyyMM");
 
-			Prirolor.DataHandle.OleDb.DataHandle dt = new Prirolor.DataHandle.OleDb.DataHandle(HttpContext.Current.Application["Bk.DataHandle.OleDb"].ToString());;
-			dt.TargetTableName = "blog_Article";
-			dt.DbSelectRecordFields = "DATEPART('d', log_postTime) As Days";
+			Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(HttpContext.Current.Application["Bk.DataHandle.OleDb"].ToString());
+			dh.TargetTableName = "blog_Article";
+			dh.DbSelectRecordFields = "DATEPART('d', log_postTime) As Days";
 
-			dt.DbConditionAdd("DATEDIFF('yyyy', log_postTime, #"+CurrentDate+"#)=0", "", OleDbType.VarChar);
-			dt.DbConditionAdd("DATEDIFF('m', log_postTime, #"+CurrentDate+"#)=0", "", OleDbType.VarChar);
-			System.Data.DataSet ds = dt.ExecuteDataSet();
+			dh.DbConditionAdd("DATEDIFF('yyyy', log_postTime, #"+CurrentDate+"#)=0", "", OleDbType.VarChar);
+			dh.DbConditionAdd("DATEDIFF('m', log_postTime, #"+CurrentDate+"#)=0", "", OleDbType.VarChar);
+			System.Data.DataSet ds = dh.ExecuteDataSet();
 			string[] strData = new string[ds.Tables[0].Rows.Count];
 			for(int i=0; i<ds.Tables[0].Rows.Count; i++)
 			{
@@ -54,7 +54,7 @@ namespace telrevex.WeblogCalendar.ArchiveDataItemHandle
 			}
 			
 			ds.Dispose();
-			dt.Close();
+			dh.Close();
 
 			if(cache["Page_Calendar"]==null)
 			{
