@@ -19,7 +19,6 @@ public class global_asax : System.Web.HttpApplication
                 + this.Server.MapPath(ConfigurationManager.ConnectionStrings["ConnectionString_Access"].ConnectionString);
 
             Application["Prirolor.DataHandle.OleDb"] = this.Server.MapPath(ConfigurationManager.ConnectionStrings["ConnectionString_Access"].ConnectionString);
-            Application["Bk.DataHandle.OleDb"] = Application["Prirolor.DataHandle.OleDb"];
 
 
             new telrevex.Layout.BlogDefaultLayout();

@@ -29,7 +29,7 @@ namespace telrevex
 
                     Get_Smilies();
 
-                    Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                    Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                     dh.TargetTableName = "blog_Announce";
 
                     OleDbDataReader sdr = dh.ExecuteReader();
@@ -66,7 +66,7 @@ namespace telrevex
                     showInt = 0;
                 }
 
-                Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 dh.TargetTableName = "blog_Announce";
                 dh.DbParameterAdd("announce", message.Value, OleDbType.LongVarWChar);
                 dh.DbParameterAdd("announceShow", showInt.ToString(), OleDbType.TinyInt);
@@ -89,7 +89,7 @@ namespace telrevex
         {
             try
             {
-                Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 dh.TargetTableName = "blog_Smilies";
                 dh.DbSelectArrayFields = "sm_id";
 

@@ -21,7 +21,7 @@ namespace telrevex
 
             if (!Page.IsPostBack)
             {
-                Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 dh.TargetTableName = "blog_Category";
                 dh.DbSelectArrayFields = "cat_order";
                 rptList.DataSource = dh.ExecuteDataSet().Tables[0].DefaultView;
@@ -56,7 +56,7 @@ namespace telrevex
             string[] edit_name = Request.Form.GetValues("name");
             string[] edit_order = Request.Form.GetValues("order");
 
-            Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
             for (int i = 0; i < edit_id.Length; i++)
             {
                 dh.TargetTableName = "blog_Category";
@@ -96,7 +96,7 @@ namespace telrevex
 
                 if (idList.Count > 0)
                 {
-                    Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                    Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                     string ids = string.Join(",", idList.ToArray());
                     dh.ExecuteSqlSentence("DELETE FROM blog_Comment WHERE log_id IN (SELECT log_id FROM blog_Article WHERE log_catID IN (" + ids + "))");
                     dh.ExecuteSqlSentence("DELETE FROM blog_Trackback WHERE log_id IN (SELECT log_id FROM blog_Article WHERE log_catID IN (" + ids + "))");

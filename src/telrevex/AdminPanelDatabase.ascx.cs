@@ -19,7 +19,7 @@ namespace telrevex
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            string DbPath = Application["Bk.DataHandle.OleDb"].ToString();
+            string DbPath = Application["Prirolor.DataHandle.OleDb"].ToString();
             btn_Backup.Text = lan.T_backup;
             ltl_DbPath.Text = DbPath;
             ltl_DbSize.Text = cc.Get_FileSize(DbPath) + " KB";
@@ -36,7 +36,7 @@ namespace telrevex
         }
         protected void btn_Backup_Click(object sender, EventArgs e)
         {
-            string DbPath = Application["Bk.DataHandle.OleDb"].ToString();
+            string DbPath = Application["Prirolor.DataHandle.OleDb"].ToString();
             cc.Create_Directory(BackupFolder());
             File.Copy(DbPath, Path.Combine(BackupFolder(), Path.GetFileNameWithoutExtension(DbPath) + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + Path.GetExtension(DbPath)), true);
 
@@ -45,7 +45,7 @@ namespace telrevex
 
         private string BackupFolder()
         {
-            return Path.Combine(Path.GetDirectoryName(Application["Bk.DataHandle.OleDb"].ToString()), "backup");
+            return Path.Combine(Path.GetDirectoryName(Application["Prirolor.DataHandle.OleDb"].ToString()), "backup");
         }
     }
 }

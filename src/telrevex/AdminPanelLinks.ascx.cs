@@ -23,7 +23,7 @@ namespace telrevex
 
             if (!Page.IsPostBack)
             {
-                Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 dh.TargetTableName = "blog_Link";
                 dh.DbSelectArrayFields = "lnk_ID";
                 rptList.DataSource = dh.ExecuteDataSet().Tables[0].DefaultView;
@@ -59,7 +59,7 @@ namespace telrevex
             string[] edit_link = Request.Form.GetValues("link");
             string[] edit_rss = Request.Form.GetValues("rss");
 
-            Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
             for (int i = 0; i < edit_id.Length; i++)
             {
                 dh.TargetTableName = "blog_Link";
@@ -86,7 +86,7 @@ namespace telrevex
 
         private void Link_Delete()
         {
-            Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
             string del_id = Request.Form["selected"];
             if (del_id != null)
             {

@@ -36,7 +36,7 @@ namespace telrevex
                     ddl_blogLanguage.Items.Add(new ListItem(language.Value.ToString(), language.Key.ToString()));
                 }
 
-                Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 dh.TargetTableName = "blog_Settings";
                 DataSet ds = dh.ExecuteDataSet();
                 dh.Close();
@@ -55,7 +55,7 @@ namespace telrevex
         }
         protected void btn_Save_Click(object sender, EventArgs e)
         {
-            Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
             dh.TargetTableName = "blog_Settings";
             foreach (string field in TextFields)
             {

@@ -23,7 +23,7 @@ namespace telrevex
 
             if (!Page.IsPostBack)
             {
-                Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 dh.TargetTableName = "blog_Smilies";
                 dh.DbSelectArrayFields = "sm_id";
                 rptList.DataSource = dh.ExecuteDataSet().Tables[0].DefaultView;
@@ -58,7 +58,7 @@ namespace telrevex
             string[] edit_image = Request.Form.GetValues("image");
             string[] edit_code = Request.Form.GetValues("code");
 
-            Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
             for (int i = 0; i < edit_id.Length; i++)
             {
                 dh.TargetTableName = "blog_Smilies";
@@ -99,7 +99,7 @@ namespace telrevex
 
                 if (idList.Count > 0)
                 {
-                    Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                    Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                     dh.ExecuteSqlSentence("DELETE FROM blog_Smilies WHERE sm_id IN (" + string.Join(",", idList.ToArray()) + ")");
                     dh.Close();
                 }

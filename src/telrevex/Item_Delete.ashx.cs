@@ -24,7 +24,7 @@ namespace telrevex
             string log_id = int.Parse(Request.QueryString["id"]).ToString();
             string message = lan.T_delete_done;
 
-            DataHandle dh = new DataHandle(context.Application["Bk.DataHandle.OleDb"].ToString());
+            DataHandle dh = new DataHandle(context.Application["Prirolor.DataHandle.OleDb"].ToString());
             switch (Request.QueryString["act"])
             {
                 case "Delete":

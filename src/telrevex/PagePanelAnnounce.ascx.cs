@@ -26,7 +26,7 @@ namespace telrevex
             System.Data.OleDb.OleDbDataReader odr;
             if (Cache["Page_Announce"] == null)
             {
-                dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                dh = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 dh.TargetTableName = "blog_Announce";
                 dh.DbSelectRecordFields = "announce, announceDate";
                 dh.DbConditionAdd("announceShow", "1", System.Data.OleDb.OleDbType.TinyInt);

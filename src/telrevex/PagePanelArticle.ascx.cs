@@ -53,7 +53,7 @@ namespace telrevex
 
                 Admin_Opt = Admin_Opt.Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_comment$", lan.T_confirm_delete_comment).Replace("$log_id$", Blog_id.ToString());
 
-                Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 blogData.ExecuteSqlSentence("UPDATE blog_Article SET log_viewCount = log_viewCount + 1 WHERE log_id = " + Blog_id);
 
                 blogData.TargetTableName = "blog_Article, blog_Category";
@@ -163,7 +163,7 @@ namespace telrevex
                 myCookie.Expires = System.DateTime.Now.AddDays(100);
                 Response.Cookies.Add(myCookie);
             }
-            Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
             blogData.TargetTableName = "blog_Comment";
             blogData.DbParameterAdd("log_id", comm_log_id.ToString(), OleDbType.Integer);
             blogData.DbParameterAdd("comm_content", comm_content, OleDbType.LongVarChar);

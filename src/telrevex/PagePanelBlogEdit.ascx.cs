@@ -105,7 +105,7 @@ namespace telrevex
                     return;
                 }
 
-                Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 blogData.TargetTableName = "blog_Article";
                 blogData.DbParameterAdd("log_catID", log_catID, OleDbType.Integer);
                 blogData.DbParameterAdd("log_title", log_title, OleDbType.VarChar);
@@ -180,7 +180,7 @@ namespace telrevex
             {
                 int log_id;
 
-                Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 blogData.TargetTableName = "blog_Category";
                 blogData.DbSelectArrayFields = "cat_order";
                 ddl_log_catid.DataSource = blogData.ExecuteDataSet().Tables[0].DefaultView;

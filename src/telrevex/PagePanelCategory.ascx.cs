@@ -25,7 +25,7 @@ namespace telrevex
             {
        
 
-                Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
 
                 blogData.TargetTableName = "blog_Category";
                 blogData.DbSelectRecordFields = "cat_id, cat_name, (SELECT COUNT(*) FROM blog_Article WHERE log_catID = cat_id AND log_mode = 1) AS cat_artCount";

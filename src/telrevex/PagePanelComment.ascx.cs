@@ -65,7 +65,7 @@ namespace telrevex
                 }
                 else
                 {
-                    DataHandle dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                    DataHandle dh = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                     dh.TargetTableName = "blog_Article, blog_Comment";
                     dh.DbSelectRecordFields = "blog_Article.log_id, log_title, comm_id, comm_author, comm_Email, comm_postTime, comm_content, comm_editmark";
                     dh.DbSelectArrayFields = "comm_postTime DESC";

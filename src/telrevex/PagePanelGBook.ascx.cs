@@ -47,7 +47,7 @@ namespace telrevex
                 string _q;
                 int _page;
                 DataHandle dh;
-                dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                dh = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 PagedDataSource objPage = new PagedDataSource();
                 Admin_Opt = Admin_Opt.Replace("$T_edit$", lan.T_edit).Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_comment$", lan.T_confirm_delete_article);
                 this.btn_Save.Text = lan.T_post;
@@ -194,7 +194,7 @@ namespace telrevex
             }
             #endregion
             // --------保存到数据库-----------
-            DataHandle dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            DataHandle dh = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
             dh.TargetTableName = "GuestBook";
             dh.DbParameterAdd("gb_content", _content, System.Data.OleDb.OleDbType.LongVarChar);
             dh.DbParameterAdd("gb_username", _username, System.Data.OleDb.OleDbType.VarChar);

@@ -37,7 +37,7 @@ namespace telrevex
                 GBook_Init();
                 btn_Save.Text = lan.T_post;
                 #region 表情
-                DataHandle dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                DataHandle dh = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 dh.TargetTableName = "blog_Smilies";
                 dh.DbSelectArrayFields = "sm_id";
                 rpt_Smilies.DataSource = dh.ExecuteDataSet().Tables[0].DefaultView;
@@ -82,7 +82,7 @@ namespace telrevex
                 return;
             }
             // --------保存到数据库-----------
-            DataHandle dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            DataHandle dh = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
             dh.TargetTableName = "GuestBook";
             dh.DbParameterAdd("gb_reply", _content, System.Data.OleDb.OleDbType.LongVarChar);
             dh.DbParameterAdd("gb_replyUsername", Request.Cookies["blUser"].Value, System.Data.OleDb.OleDbType.VarChar);
@@ -105,7 +105,7 @@ namespace telrevex
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }
             int _id = int.Parse(Request.QueryString["id"]);
-            DataHandle dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            DataHandle dh = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
             dh.TargetTableName = "GuestBook";
             dh.DbSelectRecordFields = "gb_content, gb_reply";
             dh.DbConditionAdd("gb_id", _id.ToString(), System.Data.OleDb.OleDbType.BigInt);

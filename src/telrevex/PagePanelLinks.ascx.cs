@@ -26,7 +26,7 @@ namespace telrevex
             {
 
 
-                Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
 
                 blogData.TargetTableName = "blog_Link";
                 blogData.DbSelectArrayFields = "lnk_Name";

@@ -30,7 +30,7 @@ namespace telrevex
             if (Cache["Page_NewArticle"] == null)
             {
                 // 声明数据处理对象
-                DataHandle dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                DataHandle dh = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 dh.TargetTableName = "blog_Article";
                 dh.DbSelectRecordCount = (Int16)Page.Cache["recentArticleList"];
                 dh.DbSelectRecordFields = "log_id, log_title";

@@ -29,7 +29,7 @@ namespace telrevex
             if (Cache["Page_NewComment"] == null)
             {
                 // 声明数据处理对象
-                DataHandle dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                DataHandle dh = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 dh.TargetTableName = "blog_Comment";
                 dh.DbSelectRecordCount = (Int16)Page.Cache["recentCommentList"];
                 dh.DbSelectRecordFields = "log_id, comm_id, comm_content";

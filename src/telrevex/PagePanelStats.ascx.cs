@@ -24,7 +24,7 @@ namespace telrevex
 
         protected void Page_Load(Object sender, EventArgs e)
         {
-            Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
 
             string stats_LogCount, stats_CommentCount, stats_TrackbackCount, stats_VisitorCount;
 

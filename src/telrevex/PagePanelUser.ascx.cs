@@ -90,7 +90,7 @@ namespace telrevex
             // 加密处理
             _Password = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(_Password, "md5").Substring(5, 20).Trim();
             // 登录检查
-            DataHandle dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            DataHandle dh = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
             dh.TargetTableName = "blog_User";
             dh.DbConditionAdd("user_name", _UserName, System.Data.OleDb.OleDbType.VarChar);
             dh.DbConditionAdd("user_password", _Password, System.Data.OleDb.OleDbType.VarChar);

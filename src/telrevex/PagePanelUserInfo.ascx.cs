@@ -87,7 +87,7 @@ namespace telrevex
                 new_pwd = FormsAuthentication.HashPasswordForStoringInConfigFile(new_pwd, "md5").Substring(5, 20).Trim();
             }
 
-            Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+            Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
             blogData.TargetTableName = "blog_User";
 
             if (email != "")

@@ -82,7 +82,7 @@ namespace telrevex
             }
             else
             {
-                DataHandle MyDataHandle = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+                DataHandle MyDataHandle = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 MyDataHandle.TargetTableName =
                     "blog_Trackback LEFT OUTER JOIN blog_Article ON blog_Trackback.log_id = blog_Article.log_id";
                 MyDataHandle.DbSelectRecordFields =

@@ -45,7 +45,7 @@ namespace telrevex
 			if (title == null || title.Length == 0)
 				title = CutLeft(url,40);
 
-			DataHandle dh = new DataHandle(HttpContext.Current.Application["Bk.DataHandle.OleDb"].ToString());
+			DataHandle dh = new DataHandle(HttpContext.Current.Application["Prirolor.DataHandle.OleDb"].ToString());
 			dh.TargetTableName = "blog_Article";
 			dh.DbSelectRecordFields = "log_id";
 			dh.DbConditionAdd("log_id",log_id.ToString(),OleDbType.BigInt);

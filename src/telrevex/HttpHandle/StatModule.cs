@@ -48,7 +48,7 @@ namespace telrevex.HttpHandle
             }
             target = request.Url.PathAndQuery;
 
-            DataHandle dh=new DataHandle(current.Application["Bk.DataHandle.OleDb"].ToString());
+            DataHandle dh=new DataHandle(current.Application["Prirolor.DataHandle.OleDb"].ToString());
             dh.TargetTableName="blog_VisitorRecord";
             dh.DbParameterAdd("vr_ip",ip,OleDbType.VarChar);
             dh.DbParameterAdd("vr_os",os,OleDbType.VarChar);

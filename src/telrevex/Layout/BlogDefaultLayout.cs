@@ -23,7 +23,7 @@ namespace telrevex.Layout
 			lan = new BLanguage("cn");
 			cache = HttpContext.Current.Cache;
 
-			DataHandle dh = new DataHandle(HttpContext.Current.Application["Bk.DataHandle.OleDb"].ToString());
+			DataHandle dh = new DataHandle(HttpContext.Current.Application["Prirolor.DataHandle.OleDb"].ToString());
 			dh.TargetTableName = "blog_Settings";
 
 			DataSet ds = dh.ExecuteDataSet();
@@ -80,7 +80,7 @@ namespace telrevex.Layout
 		{
 			Hashtable ht = new Hashtable();
 
-			DataHandle dh = new DataHandle(HttpContext.Current.Application["Bk.DataHandle.OleDb"].ToString());
+			DataHandle dh = new DataHandle(HttpContext.Current.Application["Prirolor.DataHandle.OleDb"].ToString());
 			dh.TargetTableName = "blog_Smilies";
 			dh.DbSelectArrayFields = "sm_id";
 

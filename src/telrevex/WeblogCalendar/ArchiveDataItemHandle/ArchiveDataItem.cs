@@ -40,7 +40,7 @@ namespace telrevex.WeblogCalendar.ArchiveDataItemHandle
 			Hashtable htCalendar = new Hashtable();
 			string key = "Date_" + CurrentDate.ToString("yyyyMM");
 
-			Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(HttpContext.Current.Application["Bk.DataHandle.OleDb"].ToString());
+			Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(HttpContext.Current.Application["Prirolor.DataHandle.OleDb"].ToString());
 			dh.TargetTableName = "blog_Article";
 			dh.DbSelectRecordFields = "DATEPART('d', log_postTime) As Days";
 
