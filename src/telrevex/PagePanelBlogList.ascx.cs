@@ -100,7 +100,7 @@ namespace telrevex
                 //如果存在数据，没有指定日期，非搜索方式就使用缓存中数据
                 if (Cache["Page_BlogList"] != null && ViewDate == DateTime.MinValue && ViewCat <= 0 && q == "" && Selected == "false")
                 {
-                    DataSet ds = ((DataSet)Cache["Page_BlogList"]);
+                    DataSet ds = (DataSet)Cache["Page_BlogList"];
                     PDS.DataSource = ds.Tables[0].DefaultView;
                 }
                 else //非缓存则数据库访问并加入缓存

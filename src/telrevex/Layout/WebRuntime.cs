@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Data.OleDb;
 using System.Collections;
 using Prirolor.DataHandle.OleDb;
-using telrevex.Layout;
 
 namespace telrevex.Layout
 {
@@ -122,8 +121,7 @@ namespace telrevex.Layout
 		{
 			if (cache["Page_Smilies"]==null)
 			{
-				BlogDefaultLayout blog = new BlogDefaultLayout();
-				blog.PageSmiliesInit();
+				new BlogDefaultLayout();
 			}
 			Hashtable ht = (Hashtable)cache["Page_Smilies"];
 
