@@ -37,11 +37,11 @@ namespace telrevex
                     dir = new DirectoryInfo(item.FullName);
                     fileList = dir.GetFiles();
                     sb.AppendFormat("<img src=\"skins/{0}/images/icon_folder.gif\" /> <b>{1}</b></a> <br />", Cache["blogSkin"].ToString(), item.Name);
-                    foreach (FileInfo items in fileList)
+                    foreach (FileInfo file in fileList)
                     {
-                        sb.AppendFormat("<a href=\"uploads/{0}/{1}\" target=\"_blank\"><img src=\"skins/{2}/images/icon_file.gif\" /> <b>{3}</b></a> |", item.Name, items.Name, Cache["blogSkin"].ToString(), items.Name);
-                        sb.AppendFormat("{0} Kb |", (items.Length / 1024));
-                        sb.AppendFormat("<a href=\"?in=Attachment&act=Delete&file={0}/{1}\" onclick=\"return confirm('你确认删除此文件??')\">删除</a><br />", Server.UrlEncode(item.Name), Server.UrlEncode(items.Name));
+                        sb.AppendFormat("<a href=\"uploads/{0}/{1}\" target=\"_blank\"><img src=\"skins/{2}/images/icon_file.gif\" /> <b>{3}</b></a> |", item.Name, file.Name, Cache["blogSkin"].ToString(), file.Name);
+                        sb.AppendFormat("{0} Kb |", (file.Length / 1024));
+                        sb.AppendFormat("<a href=\"?in=Attachment&act=Delete&file={0}/{1}\" onclick=\"return confirm('你确认删除此文件??')\">删除</a><br />", Server.UrlEncode(item.Name), Server.UrlEncode(file.Name));
                     }
                 }
 

@@ -105,10 +105,10 @@ namespace telrevex
 
                 if (Request.Cookies["CommUser"] != null)
                 {
-                    string[] comm_username = Request.Cookies["CommUser"].Value.Split('|');
+                    string[] comm_user = Request.Cookies["CommUser"].Value.Split('|');
 
-                    txt_comm_username.Text = comm_username[0];
-                    txt_comm_Email.Text = comm_username[1];
+                    txt_comm_username.Text = comm_user[0];
+                    txt_comm_Email.Text = comm_user[1];
                     chk_AutoLogin.Checked = true;
                 }
 

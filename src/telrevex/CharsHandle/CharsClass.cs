@@ -84,24 +84,24 @@ namespace telrevex.CharsHandle
         /// <returns></returns>
         public string Text_Substring(string Text, int Length)
         {
-            int ss = Length;
+            int remainLength = Length;
             string rtext = "";
             Text_Substring_Length = Text_Length(Text);
             if (Text_Substring_Length > Length)
             {
                 for (int i = 0; i < Text.Length; i++)
                 {
-                    if (ss > 0)
+                    if (remainLength > 0)
                     {
                         if (Text_Length(Text.Substring(i, 1)) > 1)
                         {
                             rtext = rtext + Text.Substring(i, 1);
-                            ss = ss - 2;
+                            remainLength = remainLength - 2;
                         }
                         else
                         {
                             rtext = rtext + Text.Substring(i, 1);
-                            ss--;
+                            remainLength--;
                         }
                     }
                 }
