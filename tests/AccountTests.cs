@@ -32,8 +32,13 @@ namespace telrevex.Tests
             Assert.Contains("<b>admin</b>", page);
             Assert.Contains("Default.aspx?act=LoginOut", page);
 
+            // a browser that sends no Referer is logged in all the same, from either form
+            Browser bare = new Browser(site.BaseUrl);
+            bare.SendReferer = false;
+            Assert.Contains("你已经登录", Login(bare, "admin888", null).Body);
             Browser year = new Browser(site.BaseUrl);
-            Answer form = year.Get("BlogEdit.aspx?act=UserLogin", "Default.aspx");
+            year.SendReferer = false;
+            Answer form = year.Get("BlogEdit.aspx?act=UserLogin");
             year.Submit(form, "txt_UserName", "admin", "txt_Password", "admin888", "rbtnl_CookiesDay", "365",
                 "txt_CheckCode", Blog.CheckCode(year, "login"), "btn_Login", "login");
             Assert.True(year.Cookies.GetCookies(new Uri(site.BaseUrl))["blUser"].Expires > DateTime.Now.AddDays(300));
@@ -61,6 +66,7 @@ namespace telrevex.Tests
             Answer box = b.Get("Default.aspx?act=LoginOut", "Default.aspx");
             Assert.Contains("你已经退出", box.Body);
             Assert.Null(b.Cookie("blUser"));
+            Assert.Contains("你已经退出", Blog.Admin(site).Get("Default.aspx?act=LoginOut").Body);
         }
 
         [Fact]
@@ -69,7 +75,8 @@ namespace telrevex.Tests
             string other = Blog.Unique("same");
             site.Sql("INSERT INTO blog_User (user_name, user_password) VALUES ('" + other + "', '171469E80D32C0559F88')");
             Browser b = Blog.Admin(site);
-            Answer page = b.Get("Default.aspx?act=UserEdit", "Default.aspx");
+            Answer page = b.Get("Default.aspx?act=UserEdit");
+            b.SendReferer = false;
             Answer saved = b.Submit(page, "txt_Password", "admin888", "txt_NewPassword", "admin999", "txt_ReNewPassword", "admin999",
                 "txt_Email", "me@localhost", "txt_HomePage", "http://me.invalid/", "ddl_GroupID", "2", "rbtnl_Gender", "2",
                 "chk_HideEmail", "on", "txt_CheckCode", Blog.CheckCode(b, "ue"), "btn_Save_Change", "save");
@@ -135,6 +142,13 @@ namespace telrevex.Tests
                 "txt_log_postTime", "2026-01-02 03:04:05", "txt_log_trackbackurl", "", "btn_Submit", "submit");
             Assert.Contains("PermaLink.aspx?id=" + id, box.Body);
             Assert.Equal(changed + "|after|2026-01-02 03:04:05", site.Sql("SELECT log_title || '|' || log_content || '|' || substr(log_postTime, 1, 19) FROM blog_Article WHERE log_id = " + id));
+
+            // opened without a Referer: saved, and the message box says so
+            page = admin.Get("BlogEdit.aspx?act=Edit&id=" + id);
+            box = admin.Submit(page, "ddl_log_catid", "1", "txt_log_title", changed, "fckMessage", "again", "ddl_log_mode", "1",
+                "txt_log_postTime", "2026-01-02 03:04:05", "txt_log_trackbackurl", "", "btn_Submit", "submit");
+            Assert.Contains("日志内容已更新", box.Body);
+            Assert.Equal("again", site.Sql("SELECT log_content FROM blog_Article WHERE log_id = " + id));
         }
 
         [Fact]
@@ -149,6 +163,15 @@ namespace telrevex.Tests
             Blog.WaitFor(() => site.Sql(query).Split(',').Length == 3);
             Assert.Equal(title + "0|pinging text," + title + "1|pinging text," + title + "2|pinging text", site.Sql(query));
             Assert.Equal("3", site.Sql("SELECT log_trackbackCount FROM blog_Article WHERE log_id = " + target));
+
+            // the permalink sent is the new article's, though an older one with its title has a later post time
+            string twin = Blog.Unique("twin");
+            Blog.NewArticle(site, admin, twin, "older", "txt_log_postTime", "2030-01-01 00:00:00", "ddl_log_mode", "0");
+            admin.Submit(admin.Get("BlogEdit.aspx", "Default.aspx"), "ddl_log_catid", "1", "txt_log_title", twin, "fckMessage", "newer",
+                "ddl_log_mode", "1", "txt_log_postTime", "", "txt_log_trackbackurl", site.BaseUrl + "Trackback.aspx?id=" + target, "btn_Submit", "submit");
+            query = "SELECT tb_url FROM blog_Trackback WHERE tb_title = '" + twin + "'";
+            Blog.WaitFor(() => site.Sql(query) != "");
+            Assert.EndsWith("PermaLink.aspx?id=" + site.Sql("SELECT log_id FROM blog_Article WHERE log_content = 'newer' AND log_title = '" + twin + "'"), site.Sql(query));
         }
 
         [Fact]
@@ -165,6 +188,14 @@ namespace telrevex.Tests
             Assert.Contains(reply, back.Body);
             Assert.Contains("display:block", back.Body);
             Assert.Equal(reply + "|admin", site.Sql("SELECT gb_reply || '|' || gb_replyUsername FROM GuestBook WHERE gb_id = " + gbId));
+
+            // opened without a Referer it goes back to the guestbook; an empty reply is a guestbook error, not a login one
+            page = admin.Get("BlogEdit.aspx?act=GbEdit&id=" + gbId);
+            Assert.Contains("again" + reply, admin.Submit(page, "message", "again" + reply, "txt_CheckCode", Blog.CheckCode(admin, "msg"), "btn_Save", "post").Body);
+            page = admin.Get("BlogEdit.aspx?act=GbEdit&id=" + gbId, "Default.aspx?act=Gb");
+            Answer empty = admin.Submit(page, "message", " ", "txt_CheckCode", Blog.CheckCode(admin, "msg"), "btn_Save", "post");
+            Assert.Contains("内容为空", empty.Body);
+            Assert.DoesNotContain("登录时出现错误", empty.Body);
         }
     }
 }

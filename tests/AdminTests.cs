@@ -23,6 +23,7 @@ namespace telrevex.Tests
             admin.Get("Default.aspx");
             site.Sql("UPDATE blog_Link SET lnk_Name = 'Renamed link' WHERE lnk_ID = 1");
             Assert.DoesNotContain("Renamed link", admin.Get("Default.aspx").Body);
+            admin.SendReferer = false;
             Assert.EndsWith("Admin.aspx?in=Basic", Blog.ClearCache(admin).Url);
             Assert.Contains("Renamed link", admin.Get("Default.aspx").Body);
             site.Sql("UPDATE blog_Link SET lnk_Name = 'Mono Project' WHERE lnk_ID = 1");
@@ -40,6 +41,10 @@ namespace telrevex.Tests
             admin.Submit(admin.Get("Admin.aspx?in=Announce", "Default.aspx"), "message", "Hidden news", "btn_Save", "save");
             Assert.Equal("Hidden news|0", site.Sql("SELECT announce || '|' || announceShow FROM blog_Announce"));
             Assert.DoesNotContain("news</p>", admin.Get("Default.aspx").Body);
+            admin.SendReferer = false;
+            admin.Submit(admin.Get("Admin.aspx?in=Announce"), "message", "Old | new", "chk_Show", "on", "btn_Save", "save");
+            Assert.Contains("<p>Old | new</p>", admin.Get("Default.aspx").Body);
+            Assert.Contains("<p>Old | new</p>", admin.Get("Default.aspx").Body);
             admin.Submit(admin.Get("Admin.aspx?in=Announce", "Default.aspx"), "message", "Welcome to the TelreVex blog [smile]", "chk_Show", "on", "btn_Save", "save");
             Assert.Equal("Welcome to the TelreVex blog [smile]|1", site.Sql("SELECT announce || '|' || announceShow FROM blog_Announce"));
         }
@@ -48,6 +53,7 @@ namespace telrevex.Tests
         public void A3_links_are_edited_added_and_deleted_and_an_empty_row_is_not_added()
         {
             Browser admin = Blog.Admin(site);
+            admin.SendReferer = false;
             Answer page = admin.Get("Admin.aspx?in=Links", "Default.aspx");
             admin.Submit(page, "name", "Mono, .NET", "link", "http://www.mono-project.com/", "rss", "",
                 "name", "New link", "link", "http://new.invalid/", "rss", "http://new.invalid/rss", "ddl_Action", "update", "btn_Execute", "go");
@@ -67,6 +73,7 @@ namespace telrevex.Tests
         public void A4_smilies_are_edited_added_and_deleted_and_an_empty_row_is_not_added()
         {
             Browser admin = Blog.Admin(site);
+            admin.SendReferer = false;
             Answer page = admin.Get("Admin.aspx?in=Smilies", "Default.aspx");
             admin.Submit(page, "image", "smile.gif", "code", "[smile]", "image", "sad.gif", "code", "[sad]", "image", "wink.gif", "code", "[winky]",
                 "image", "grin.gif", "code", "[grin]", "ddl_Action", "update", "btn_Execute", "go");
@@ -89,8 +96,9 @@ namespace telrevex.Tests
             Assert.Contains("uploads/2026/note.txt", list.Body);
             Assert.Contains("?in=Attachment&act=Delete&file=2026/note.txt", list.Body);
 
-            Answer deleted = admin.Get("Admin.aspx?in=Attachment&act=Delete&file=2026/note.txt", "Admin.aspx?in=Attachment");
+            Answer deleted = admin.Get("Admin.aspx?in=Attachment&act=Delete&file=2026/note.txt");
             Assert.Contains("附件删除成功", deleted.Body);
+            Assert.Contains("window.location='Admin.aspx?in=Attachment'", deleted.Body);
             Assert.False(File.Exists(Path.Combine(site.Root, "uploads/2026/note.txt")));
             Answer missing = admin.Get("Admin.aspx?in=Attachment&act=Delete&file=2026/note.txt", "Admin.aspx?in=Attachment&from=it's");
             Assert.Contains("附件不存在", missing.Body);
@@ -101,6 +109,7 @@ namespace telrevex.Tests
         public void A6_categories_are_listed_edited_added_and_deleted()
         {
             Browser admin = Blog.Admin(site);
+            admin.SendReferer = false;
             Answer page = admin.Get("Admin.aspx?in=Category", "Default.aspx");
             Assert.Contains("value=\"Default\"", page.Body);
             admin.Submit(page, "name", "Default", "order", "2", "name", "Notes, misc", "order", "1", "ddl_Action", "update", "btn_Execute", "go");
@@ -136,6 +145,7 @@ namespace telrevex.Tests
             string home = admin.Get("Default.aspx").Body;
             Assert.Contains("<title>Changed Title", home);
             Assert.Contains("Recent Articles", home);
+            Assert.Contains("Changed Title Administration</title>", admin.Get("Admin.aspx").Body);
             Browser visitor = new Browser(site.BaseUrl);
             Assert.Contains("class=\"bloglist\"", visitor.Get("Default.aspx").Body);
             Assert.DoesNotContain("class=\"bloglist\"", visitor.Get("Default.aspx?mode=Normal").Body);
@@ -146,6 +156,7 @@ namespace telrevex.Tests
             values[15] = "cn";
             values[19] = "Normal";
             values[29] = "10";
+            admin.SendReferer = false;
             admin.Submit(admin.Get("Admin.aspx?in=Settings", "Default.aspx"), values);
             Assert.Contains("<title>TelreVex Blog", admin.Get("Default.aspx").Body);
         }
@@ -154,7 +165,8 @@ namespace telrevex.Tests
         public void A8_database_shows_the_data_file_and_backs_it_up()
         {
             Browser admin = Blog.Admin(site);
-            Answer page = admin.Get("Admin.aspx?in=Database", "Default.aspx");
+            Answer page = admin.Get("Admin.aspx?in=Database");
+            admin.SendReferer = false;
             Assert.Contains(Path.Combine(site.Root, "App_Data/telrevex.db"), page.Body);
             Assert.Matches("数据库大小: [1-9][0-9]* KB", page.Body);
             Answer after = admin.Submit(page, "btn_Backup", "backup");

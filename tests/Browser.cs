@@ -20,6 +20,8 @@ namespace telrevex.Tests
     public class Browser
     {
         public readonly CookieContainer Cookies = new CookieContainer();
+        /// <summary>Whether Submit sends the Referer and follows the redirect, as a browser does unless told not to.</summary>
+        public bool SendReferer = true, Follow = true;
         private readonly HttpClient client;
         private readonly Uri baseUri;
 
@@ -57,7 +59,7 @@ namespace telrevex.Tests
                 form.RemoveAll(f => f.Key == name && name.StartsWith("__"));
                 form.Add(new KeyValuePair<string, string>(name, pairs[i + 1]));
             }
-            return Post(page.Url, form, page.Url);
+            return Post(page.Url, form, SendReferer ? page.Url : null, Follow);
         }
 
         public string Cookie(string name)

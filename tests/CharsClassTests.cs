@@ -35,6 +35,7 @@ namespace telrevex.Tests
             Assert.Equal("a<br>b<br>c&nbsp;d", cc.Text_To_WebTag("a&lt;br&gt;b\r\nc&amp;nbsp;d"));
             Assert.Equal("abcd", cc.WebTag_To_Blank("a<br>b&nbsp;c\r\nd"));
             Assert.Equal("a\r\nb c", cc.Text_Format_Convert("WinForm", "a<br>b&nbsp;c"));
+            Assert.Equal("a　b c", cc.Text_Format_Convert("WinForm", "a&nbsp;&nbsp;b&nbsp;c"));
             Assert.Equal("a&nbsp;b<br>", cc.Text_Format_Convert("WebForm", "a b\r\n"));
             Assert.Equal("", cc.Text_Format_Convert("Other", "a b"));
         }

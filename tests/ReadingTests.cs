@@ -48,8 +48,9 @@ namespace telrevex.Tests
         public void P3_browse_by_category_date_selected_and_page()
         {
             Browser admin = Blog.Admin(site);
-            string selected = Blog.Unique("selected");
+            string selected = Blog.Unique("selected"), draft = Blog.Unique("draft");
             Blog.NewArticle(site, admin, selected, "chosen", "chk_log_selected", "on");
+            Blog.NewArticle(site, admin, draft, "hidden", "ddl_log_mode", "0");
             Browser b = new Browser(site.BaseUrl);
             Assert.Contains(selected + "</a></h3>", b.Get("Default.aspx?cat=1").Body);
             Assert.DoesNotContain(selected + "</a></h3>", b.Get("Default.aspx?cat=999").Body);
@@ -57,6 +58,15 @@ namespace telrevex.Tests
             Assert.DoesNotContain(selected + "</a></h3>", b.Get("Default.aspx?date=2001-02-03").Body);
             Assert.Contains(selected + "</a></h3>", b.Get("Default.aspx?Selected=true").Body);
             Assert.DoesNotContain("older", b.Get("Default.aspx?Selected=true&page=1").Body.Split(new[] { "id=\"sidebar\"" }, StringSplitOptions.None)[0]);
+            // in both views: parameters that no branch takes together, or that are no number or date, give the home page's public articles
+            foreach (string mode in new[] { "Normal", "List" })
+                foreach (string query in new[] { "date=" + DateTime.Now.ToString("yyyy-MM-dd") + "&cat=1", "page=x", "date=x", "cat=x" })
+                {
+                    Answer answer = new Browser(site.BaseUrl).Get("Default.aspx?mode=" + mode + "&" + query);
+                    Assert.Equal(HttpStatusCode.OK, answer.Status);
+                    Assert.Contains(selected, answer.Body);
+                    Assert.DoesNotContain(draft, answer.Body);
+                }
 
             // 170 old articles with one word: 17 pages of 10, paged with the >15-page navigation
             string word = Blog.Unique("paged");
@@ -69,6 +79,7 @@ namespace telrevex.Tests
             Assert.Contains("?page=1&q=" + word + "\"> &lt;&lt;", page16);
             Assert.Contains("?page=17&q=" + word + "\"> &gt;&gt;", page16);
             Assert.Contains("<span class=\"pagelink-current\">16</span>", page16);
+            Assert.Contains("?page=16&q=" + word + "\"> 16 <", b.Get("Default.aspx?q=" + word + "&page=9").Body);
             Assert.Contains("?page=17&q=t+%26+m\"> &gt;&gt;", b.Get("Default.aspx?q=t+%26+m&page=16").Body);
         }
 
@@ -116,6 +127,8 @@ namespace telrevex.Tests
             Assert.Equal("1", site.Sql("SELECT log_commentCount FROM blog_Article WHERE log_id = " + id));
             Assert.Equal("visitor|v@localhost", WebUtility.UrlDecode(b.Cookie("CommUser")));
             Assert.Contains("value=\"visitor\"", b.Get("PermaLink.aspx?id=" + id).Body);
+            b.SendReferer = false;
+            Assert.Contains("again" + text, Blog.Comment(b, id, "visitor", "v@localhost", "again" + text).Body);
         }
 
         [Fact]
@@ -153,6 +166,7 @@ namespace telrevex.Tests
                 site.Sql("INSERT INTO blog_Comment (log_id, comm_content, comm_author, comm_postTime) VALUES (" + id + ", 'old', 'o', '2000-01-01')");
             Blog.ClearCache(Blog.Admin(site));
             Assert.Contains("<h2>评论</h2>", SecondPage(b, "Default.aspx?act=Comment").Body);
+            Assert.Contains("<span class=\"pagelink-current\">1</span>", b.Get("Default.aspx?act=Comment&page=x").Body);
         }
 
         [Fact]
@@ -166,6 +180,10 @@ namespace telrevex.Tests
             Answer wrong = b.Submit(page, "txt_gb_username", "guest", "txt_gb_Email", "g@localhost", "message", "x",
                 "txt_CheckCode", "0000x", "btn_Save", "post");
             Assert.Contains("验证码错误", wrong.Body);
+            Assert.DoesNotContain("登录时出现错误", wrong.Body);
+            b.SendReferer = false;
+            Assert.Contains("again" + text, Blog.Message(b, "guest", "again" + text).Body);
+            Assert.Contains("again" + text, b.Get("Default.aspx?act=Gb&page=x").Body);
         }
 
         [Fact]
@@ -190,6 +208,7 @@ namespace telrevex.Tests
                 site.Sql("INSERT INTO blog_Trackback (log_id, tb_url, tb_title, tb_time) VALUES (" + id + ", 'http://old.invalid/', 'old', '2000-01-01')");
             Blog.ClearCache(Blog.Admin(site));
             Assert.Equal(HttpStatusCode.OK, SecondPage(b, "Trackback.aspx?act=List").Status);
+            Assert.Contains("<span class=\"pagelink-current\">1</span>", b.Get("Trackback.aspx?act=List&page=x").Body);
         }
 
         [Fact]
@@ -240,6 +259,12 @@ namespace telrevex.Tests
             string shown = Regex.Match(page, "到访: (\\d+)").Groups[1].Value;
             Assert.Equal(site.Sql("SELECT COUNT(*) FROM blog_VisitorRecord"), shown);
             Assert.Equal("/Default.aspx", site.Sql("SELECT vr_target FROM blog_VisitorRecord ORDER BY vr_id DESC LIMIT 1"));
+
+            // the count the panel rests on, also without a field named to count
+            Prirolor.DataHandle.OleDb.DataHandle dh = new Prirolor.DataHandle.OleDb.DataHandle(System.IO.Path.Combine(site.Root, "App_Data/telrevex.db"));
+            dh.TargetTableName = "blog_Category";
+            Assert.Equal(site.Sql("SELECT COUNT(*) FROM blog_Category"), dh.ExecuteRecordCount().ToString());
+            dh.Close();
         }
 
         [Fact]
@@ -264,6 +289,20 @@ namespace telrevex.Tests
             Assert.Contains("你已经退出", box.Body);
             Assert.Contains("href=\"" + site.BaseUrl + "PermaLink.aspx?id=1\"", box.Body);
             Assert.DoesNotContain("你已经退出", admin.Get("BlogEdit.aspx?act=MsgBox").Body);
+
+            // each visitor's message waits for that visitor only
+            Browser early = new Browser(site.BaseUrl);
+            early.Follow = false;
+            early.Submit(early.Get("Default.aspx"), "txt_UserName", "admin", "txt_Password", "wrong", "txt_CheckCode", "x", "btn_Login", "login");
+            admin = Blog.Admin(site);
+            admin.Follow = false;
+            admin.Submit(admin.Get("Default.aspx?act=Gb"), "txt_gb_username", "", "txt_gb_Email", "", "message", "", "txt_CheckCode", "", "btn_Save", "post");
+            Assert.DoesNotContain("验证码错误", new Browser(site.BaseUrl).Get("BlogEdit.aspx?act=ErrMsg").Body);
+            Assert.Contains("验证码错误", early.Get("BlogEdit.aspx?act=ErrMsg").Body);
+            Assert.Contains("内容为空", admin.Get("BlogEdit.aspx?act=ErrMsg").Body);
+            admin.Get("Default.aspx?act=LoginOut", "Default.aspx", false);
+            Assert.DoesNotContain("你已经退出", new Browser(site.BaseUrl).Get("BlogEdit.aspx?act=MsgBox").Body);
+            Assert.Contains("你已经退出", admin.Get("BlogEdit.aspx?act=MsgBox").Body);
         }
 
         [Fact]

@@ -68,11 +68,11 @@ namespace telrevex
                     if (File.Exists(aFolder + filePath) && Path.GetFullPath(aFolder + filePath).StartsWith(Path.GetFullPath(aFolder)))
                     {
                         File.Delete(aFolder + filePath);
-                        Response.Write("<script language='javascript'>alert('附件删除成功!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer.ToString()) + "'</script>");
+                        Response.Write("<script language='javascript'>alert('附件删除成功!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "Admin.aspx?in=Attachment" : Request.UrlReferrer.ToString()) + "'</script>");
                     }
                     else
                     {
-                        Response.Write("<script language='javascript'>alert('附件不存在!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer.ToString()) + "'</script>");
+                        Response.Write("<script language='javascript'>alert('附件不存在!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "Admin.aspx?in=Attachment" : Request.UrlReferrer.ToString()) + "'</script>");
                     }
                 }
             }

@@ -25,7 +25,7 @@ namespace telrevex
             //缓存清除
             new BlogDefaultLayout().PageCacheClear("All");
 
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect(Request.UrlReferrer == null ? Request.RawUrl : Request.UrlReferrer.ToString());
         }
     }
 }

@@ -47,7 +47,7 @@ namespace telrevex
             //缓存清除
             new BlogDefaultLayout().PageCacheClear("Page");
 
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect(Request.UrlReferrer == null ? Request.RawUrl : Request.UrlReferrer.ToString());
         }
 
         private void Category_Update()

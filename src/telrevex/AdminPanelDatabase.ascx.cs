@@ -40,7 +40,7 @@ namespace telrevex
             cc.Create_Directory(BackupFolder());
             File.Copy(DbPath, Path.Combine(BackupFolder(), Path.GetFileNameWithoutExtension(DbPath) + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + Path.GetExtension(DbPath)), true);
 
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect(Request.UrlReferrer == null ? Request.RawUrl : Request.UrlReferrer.ToString());
         }
 
         private string BackupFolder()

@@ -76,7 +76,7 @@ namespace telrevex
             //缓存清除, 使设置生效
             new BlogDefaultLayout().PageCacheClear("All");
 
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect(Request.UrlReferrer == null ? Request.RawUrl : Request.UrlReferrer.ToString());
         }
     }
 }

@@ -49,7 +49,7 @@ namespace telrevex
             //缓存清除
             new BlogDefaultLayout().PageCacheClear("Page");
 
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect(Request.UrlReferrer == null ? Request.RawUrl : Request.UrlReferrer.ToString());
         }
 
         private void Smilies_Update()

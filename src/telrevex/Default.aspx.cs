@@ -100,8 +100,8 @@ namespace telrevex
                 CookieDel.Expires = System.DateTime.Now.AddDays(-1);
                 Response.Cookies.Add(CookieDel);
             }
-            Cache["MsgBoxUrl"] = Request.UrlReferrer.ToString();
-            Cache["MsgBoxMessage"] = lan.T_logout_done;
+            Session["MsgBoxUrl"] = Request.UrlReferrer == null ? "Default.aspx" : Request.UrlReferrer.ToString();
+            Session["MsgBoxMessage"] = lan.T_logout_done;
             Response.Redirect("BlogEdit.aspx?act=MsgBox");
         }
     }

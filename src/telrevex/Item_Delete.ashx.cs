@@ -9,7 +9,7 @@ namespace telrevex
     /// <summary>
     /// 删除日志(及其评论、引用)、评论、留言、引用, 并保持日志的计数
     /// </summary>
-    public class Item_Delete : LanguageInit_Class, IHttpHandler
+    public class Item_Delete : LanguageInit_Class, IHttpHandler, System.Web.SessionState.IRequiresSessionState
     {
         public bool IsReusable
         {
@@ -51,8 +51,8 @@ namespace telrevex
 
             new BlogDefaultLayout().PageCacheClear("Page");
 
-            context.Cache["MsgBoxUrl"] = Request.UrlReferrer == null ? "Default.aspx" : Request.UrlReferrer.ToString();
-            context.Cache["MsgBoxMessage"] = message;
+            context.Session["MsgBoxUrl"] = Request.UrlReferrer == null ? "Default.aspx" : Request.UrlReferrer.ToString();
+            context.Session["MsgBoxMessage"] = message;
             context.Response.Redirect("BlogEdit.aspx?act=MsgBox");
         }
     }

@@ -42,7 +42,7 @@ namespace telrevex
             }
             else
             {
-                string[] _Announce = Cache["Page_Announce"].ToString().Split('|');
+                string[] _Announce = Cache["Page_Announce"].ToString().Split(new char[] { '|' }, 2);
                 ltl_AnnDate.Text = _Announce[0];
                 ltl_AnnContent.Text = _Announce[1];
             }

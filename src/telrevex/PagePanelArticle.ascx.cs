@@ -150,8 +150,8 @@ namespace telrevex
             if (errStr != "")
             {
                 errStr = string.Format("<li>{0}</li>", lan.T_form_incomplete) + errStr;
-                Cache["ErrMessage"] = errStr;
-                Cache["ErrCategory"] = lan.T_login_error;
+                Session["ErrMessage"] = errStr;
+                Session["ErrCategory"] = lan.T_login_error;
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
                 return;
             }
@@ -180,7 +180,7 @@ namespace telrevex
 
             new telrevex.Layout.BlogDefaultLayout().PageCacheClear("Page");
 
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect(Request.UrlReferrer == null ? Request.RawUrl : Request.UrlReferrer.ToString());
         }
         protected string Get_Admin_Opt(string comm_id)
         {

@@ -54,6 +54,7 @@ namespace telrevex
         }
         protected void btn_Submit_Click(object sender, EventArgs e)
         {
+            Prirolor.DataHandle.OleDb.DataHandle blogData = null;
             try
             {
                 string log_catID, log_title, log_author, log_trackbackURL, log_content, log_ip, log_postTime;
@@ -98,14 +99,14 @@ namespace telrevex
                 if (errStr != "")
                 {
                     errStr = string.Format("<li>{0}</li>", lan.T_form_incomplete) + errStr;
-                    Cache["ErrMessage"] = errStr;
-                    Cache["ErrCategory"] = lan.T_new_article;
+                    Session["ErrMessage"] = errStr;
+                    Session["ErrCategory"] = lan.T_new_article;
 
                     Response.Redirect("BlogEdit.aspx?act=ErrMsg", false);
                     return;
                 }
 
-                Prirolor.DataHandle.OleDb.DataHandle blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
+                blogData = new Prirolor.DataHandle.OleDb.DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
                 blogData.TargetTableName = "blog_Article";
                 blogData.DbParameterAdd("log_catID", log_catID, OleDbType.Integer);
                 blogData.DbParameterAdd("log_title", log_title, OleDbType.VarChar);
@@ -131,7 +132,7 @@ namespace telrevex
 
                 if (log_id == 0)
                 {
-                    Cache["MsgBoxUrl"] = "Default.aspx";
+                    Session["MsgBoxUrl"] = "Default.aspx";
 
                     okStr = lan.T_save_done;
 
@@ -144,7 +145,7 @@ namespace telrevex
                         blogData.TargetTableName = "blog_Article";
                         blogData.DbSelectRecordCount = 1;
                         blogData.DbSelectRecordFields = "log_id";
-                        blogData.DbSelectArrayFields = "log_postTime DESC";
+                        blogData.DbSelectArrayFields = "log_id DESC";
                         blogData.DbConditionAdd("log_title", log_title, OleDbType.VarWChar);
                         string N_log_id = blogData.ExecuteField();
 
@@ -158,18 +159,20 @@ namespace telrevex
                 }
                 else
                 {
-                    Cache["MsgBoxUrl"] = this.ViewState["ReUrl"].ToString();
+                    Session["MsgBoxUrl"] = this.ViewState["ReUrl"] == null ? "Default.aspx" : this.ViewState["ReUrl"].ToString();
                     okStr = lan.T_update_done;
                 }
                 blogData.Close();
 
-                Cache["MsgBoxMessage"] = okStr;
+                Session["MsgBoxMessage"] = okStr;
                 Response.Redirect("BlogEdit.aspx?act=MsgBox", false);
             }
             catch (Exception ex)
             {
-                Cache["ErrMessage"] = string.Format("<li>{0}</li>", ex.Message);
-                Cache["ErrCategory"] = lan.T_new_article;
+                if (blogData != null)
+                    blogData.Close();
+                Session["ErrMessage"] = string.Format("<li>{0}</li>", ex.Message);
+                Session["ErrCategory"] = lan.T_new_article;
 
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }

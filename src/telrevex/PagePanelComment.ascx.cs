@@ -43,7 +43,7 @@ namespace telrevex
                 #region Request_QueryString
                 if (Request.QueryString["page"] != null && Request.QueryString["page"] != "")
                 {
-                    _page = int.Parse(Request["page"]);
+                    int.TryParse(Request["page"], out _page);
                 }
                 else
                 {

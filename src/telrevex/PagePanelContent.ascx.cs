@@ -49,7 +49,8 @@ namespace telrevex
                 //page
                 if (Request.QueryString["page"] != null && Request.QueryString["page"] != "")//分页页码
                 {
-                    ViewPage = int.Parse(Request["page"]).ToString();
+                    int PageNo;
+                    ViewPage = int.TryParse(Request["page"], out PageNo) ? PageNo.ToString() : "1";
                 }
                 else
                 {
@@ -59,7 +60,7 @@ namespace telrevex
                 //date
                 if (Request.QueryString["date"] != null && Request.QueryString["date"] != "")
                 {
-                    ViewDate = DateTime.Parse(Request.QueryString["date"]);
+                    DateTime.TryParse(Request.QueryString["date"], out ViewDate);
                 }
                 else
                 {
@@ -69,7 +70,7 @@ namespace telrevex
                 //cat
                 if (Request.QueryString["cat"] != null && Request.QueryString["cat"] != "")
                 {
-                    ViewCat = int.Parse(Request.QueryString["cat"]);
+                    int.TryParse(Request.QueryString["cat"], out ViewCat);
                 }
                 else
                 {
@@ -114,8 +115,9 @@ namespace telrevex
                     DbHand.DbSelectRecordFields = "log_id, log_catID, log_title, log_author, log_content, log_postTime, log_commentCount, log_viewCount, log_trackbackCount, cat_name";	//要查询的字段内容
                     DbHand.DbSelectArrayFields = "log_postTime DESC";
 
-                    //默认显示首页条件
-                    if (ViewDate == DateTime.MinValue && ViewCat <= 0 && q == "" && Selected == "false")
+                    //默认显示首页条件, 也用于下面的条件都不适用的参数组合
+                    int Filters = (ViewDate != DateTime.MinValue ? 1 : 0) + (ViewCat > 0 ? 1 : 0) + (q != "" ? 1 : 0) + (Selected != "false" ? 1 : 0);
+                    if (Filters != 1 || Selected != "false" && Selected != "true")
                     {
                         DbHand.DbConditionAdd("log_catID = cat_id", "", OleDbType.VarChar);
                         DbHand.DbConditionAdd("log_mode = 1", "", OleDbType.VarChar);
@@ -158,7 +160,15 @@ namespace telrevex
                     }
 
                     //===========执行数据库查询和绑定
-                    DataSet ds = DbHand.ExecuteDataSet();             //返回数据
+                    DataSet ds;
+                    try
+                    {
+                        ds = DbHand.ExecuteDataSet();             //返回数据
+                    }
+                    finally
+                    {
+                        DbHand.Close();
+                    }
                     PDS.DataSource = ds.Tables[0].DefaultView;
                     //如果是默认首页则加入缓存
                     if (ViewDate == DateTime.MinValue && ViewCat <= 0 && q == "" && Selected == "false")
@@ -166,7 +176,6 @@ namespace telrevex
                         Cache.Insert("Page_Content", ds);
                     }
                     ds.Dispose();
-                    DbHand.Close();
 
                 }
                 //==============================================

@@ -54,7 +54,7 @@ namespace telrevex
                 #region Request_QueryString
                 if (Request.QueryString["page"] != null && Request.QueryString["page"] != "")
                 {
-                    _page = int.Parse(Request["page"]);
+                    int.TryParse(Request["page"], out _page);
                 }
                 else
                 {
@@ -180,8 +180,8 @@ namespace telrevex
             if (_ErrMessage != "")
             {
                 _ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete) + _ErrMessage;
-                Cache["ErrMessage"] = _ErrMessage;
-                Cache["ErrCategory"] = lan.T_login_error;
+                Session["ErrMessage"] = _ErrMessage;
+                Session["ErrCategory"] = lan.T_guestbook;
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
                 return;
             }
@@ -207,7 +207,7 @@ namespace telrevex
 
             // 刷新
             new BlogDefaultLayout().PageCacheClear("Page");
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect(Request.UrlReferrer == null ? Request.RawUrl : Request.UrlReferrer.ToString());
         }
         #endregion
         /// <summary>

@@ -76,8 +76,8 @@ namespace telrevex
             if (_ErrMessage != "")
             {
                 _ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete) + _ErrMessage;
-                Cache["ErrMessage"] = _ErrMessage;
-                Cache["ErrCategory"] = lan.T_login_error;
+                Session["ErrMessage"] = _ErrMessage;
+                Session["ErrCategory"] = lan.T_guestbook;
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
                 return;
             }
@@ -92,7 +92,7 @@ namespace telrevex
             dh.Close();
             // 刷新
             new BlogDefaultLayout().PageCacheClear("Page");
-            Response.Redirect(this.ViewState["ReUrl"].ToString());
+            Response.Redirect(this.ViewState["ReUrl"] == null ? "Default.aspx?act=Gb" : this.ViewState["ReUrl"].ToString());
         }
         #endregion
         #region GBook_Init
@@ -100,8 +100,8 @@ namespace telrevex
         {
             if (Request.QueryString["id"] == null)
             {
-                Cache["ErrMessage"] = string.Format("<li>{0}</li>", lan.T_no_entry);
-                Cache["ErrCategory"] = lan.T_guestbook;
+                Session["ErrMessage"] = string.Format("<li>{0}</li>", lan.T_no_entry);
+                Session["ErrCategory"] = lan.T_guestbook;
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }
             int _id = int.Parse(Request.QueryString["id"]);

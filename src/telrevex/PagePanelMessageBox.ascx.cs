@@ -22,15 +22,15 @@ namespace telrevex
         #region Local(公共函數)
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Cache["MsgBoxUrl"] != null)
+            if (Session["MsgBoxUrl"] != null)
             {
-                Url = Cache["MsgBoxUrl"].ToString();
-                Cache.Remove("MsgBoxUrl");
+                Url = Session["MsgBoxUrl"].ToString();
+                Session.Remove("MsgBoxUrl");
             }
-            if (Cache["MsgBoxMessage"] != null)
+            if (Session["MsgBoxMessage"] != null)
             {
-                ltl_Message.Text = Cache["MsgBoxMessage"].ToString();
-                Cache.Remove("MsgBoxMessage");
+                ltl_Message.Text = Session["MsgBoxMessage"].ToString();
+                Session.Remove("MsgBoxMessage");
             }
         }
         #endregion

@@ -37,8 +37,8 @@ namespace telrevex
         {
             if (q.Text.Trim().Length < 3)
             {
-                Cache["ErrMessage"] = "<li>Keyword length must greater than 3 chars.</li>";
-                Cache["ErrCategory"] = lan.T_search;
+                Session["ErrMessage"] = "<li>Keyword length must greater than 3 chars.</li>";
+                Session["ErrCategory"] = lan.T_search;
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }
 

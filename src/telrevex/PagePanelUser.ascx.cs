@@ -82,8 +82,8 @@ namespace telrevex
             if (_ErrMessage != "")
             {
                 _ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete) + _ErrMessage;
-                Cache["ErrMessage"] = _ErrMessage;
-                Cache["ErrCategory"] = lan.T_login_error;
+                Session["ErrMessage"] = _ErrMessage;
+                Session["ErrCategory"] = lan.T_login_error;
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
                 return;
             }
@@ -103,8 +103,8 @@ namespace telrevex
                 Response.Cookies.Add(blUser);
                 Response.Cookies.Add(UserModule.User_Sign(blUser));
                 #endregion
-                Cache["MsgBoxUrl"] = Request.UrlReferrer.ToString();
-                Cache["MsgBoxMessage"] = lan.T_login_already;
+                Session["MsgBoxUrl"] = Request.UrlReferrer == null ? "Default.aspx" : Request.UrlReferrer.ToString();
+                Session["MsgBoxMessage"] = lan.T_login_already;
                 Response.Redirect("BlogEdit.aspx?act=MsgBox");
             }
             else
@@ -113,8 +113,8 @@ namespace telrevex
                 // 登录失败的反馈
                 _ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete);
                 _ErrMessage += string.Format("<li>{0}</li>", lan.T_login_fail);
-                Cache["ErrMessage"] = _ErrMessage;
-                Cache["ErrCategory"] = lan.T_login_error;
+                Session["ErrMessage"] = _ErrMessage;
+                Session["ErrCategory"] = lan.T_login_error;
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }
         }

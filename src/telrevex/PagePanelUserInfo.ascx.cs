@@ -73,8 +73,8 @@ namespace telrevex
 
             if (errStr != "")
             {
-                Cache["ErrMessage"] = errStr;
-                Cache["ErrCategory"] = "";
+                Session["ErrMessage"] = errStr;
+                Session["ErrCategory"] = "";
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
                 return;
             }
@@ -107,15 +107,15 @@ namespace telrevex
             blogData.Close();
             if (AffectedRows > 0)
             {
-                Cache["MsgBoxUrl"] = Request.UrlReferrer.ToString();
-                Cache["MsgBoxMessage"] = lan.T_profile_updated;
+                Session["MsgBoxUrl"] = Request.UrlReferrer == null ? "Default.aspx" : Request.UrlReferrer.ToString();
+                Session["MsgBoxMessage"] = lan.T_profile_updated;
 
                 Response.Redirect("BlogEdit.aspx?act=MsgBox");
             }
             else
             {
-                Cache["ErrMessage"] = lan.T_login_fail;
-                Cache["ErrCategory"] = "";
+                Session["ErrMessage"] = lan.T_login_fail;
+                Session["ErrCategory"] = "";
 
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }

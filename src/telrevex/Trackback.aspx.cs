@@ -62,7 +62,7 @@ namespace telrevex
             int gotoPageNo;
             if (Request.QueryString["page"] != null && Request.QueryString["page"] != "")
             {
-                gotoPageNo = int.Parse(Request["page"]);
+                int.TryParse(Request["page"], out gotoPageNo);
             }
             else
             {

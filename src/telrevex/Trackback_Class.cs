@@ -94,11 +94,10 @@ namespace telrevex
 
 			req.ContentLength = data.Length;
 
-			Stream outStream = req.GetRequestStream();
-
-			outStream.Write(data, 0, data.Length);
-
-			outStream.Close();
+			using (Stream outStream = req.GetRequestStream())
+			{
+				outStream.Write(data, 0, data.Length);
+			}
 
 			req.BeginGetResponse(new AsyncCallback(PingResponse), req); // send, but don't wait for response
 		}

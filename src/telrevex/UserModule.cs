@@ -20,13 +20,13 @@ namespace telrevex
 		{
 			HttpRequest blrequest = HttpContext.Current.Request;
 			HttpResponse blresponse = HttpContext.Current.Response;
-			System.Web.Caching.Cache blcache = HttpContext.Current.Cache;
+			System.Web.SessionState.HttpSessionState blsession = HttpContext.Current.Session;
 
 			//检查用户cookies	
 			if (blrequest.Cookies["blUser"]==null)
 			{
-				blcache["ErrMessage"]="";
-				blcache["ErrCategory"]=new UserModule().lan.T_no_rights;
+				blsession["ErrMessage"]="";
+				blsession["ErrCategory"]=new UserModule().lan.T_no_rights;
 				blresponse.Redirect("BlogEdit.aspx?act=ErrMsg");
 			}
 		}

@@ -370,14 +370,15 @@ namespace Prirolor.DataHandle.SqlClient
                 {
                     throw new Exception("DbRecordFields,查询记录字段集合格式不正确，只能包含一个字段!");
                 }
-                SqlSentence = string.Format("SELECT COUNT(*) AS {0} FROM {1} {2}", DbRecordFields, TargetTable, SqlCondition);
+                string CountField = DbRecordFields == "*" ? "RecordCount" : DbRecordFields;
+                SqlSentence = string.Format("SELECT COUNT(*) AS {0} FROM {1} {2}", CountField, TargetTable, SqlCondition);
 
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentence;
                 this.dr = cmd.ExecuteReader();
                 while (this.dr.Read())
                 {
-                    RecordCount = (int)dr[DbRecordFields];
+                    RecordCount = (int)dr[CountField];
                 }
                 dr.Close();
                 return RecordCount;
@@ -407,7 +408,7 @@ namespace Prirolor.DataHandle.SqlClient
                     throw new Exception("DbRecordFields,查询记录字段集合格式不正确，只能包含一个字段!");
                 }
 
-                SqlSentence = string.Format("SELECT {0} {1} FROM {2} {3}", this.DbRecordCount > 0 ? "TOP " + this.DbRecordCount.ToString() : "", DbRecordFields, TargetTable, SqlCondition);
+                SqlSentence = string.Format("SELECT {0} {1} FROM {2} {3} {4}", this.DbRecordCount > 0 ? "TOP " + this.DbRecordCount.ToString() : "", DbRecordFields, TargetTable, SqlCondition, DbArrayFields == "" ? "" : " ORDER BY " + DbArrayFields);
 
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentence;
@@ -1199,14 +1200,15 @@ namespace Prirolor.DataHandle.OleDb
                 {
                     throw new Exception("DbRecordFields,查询记录字段集合格式不正确，只能包含一个字段!");
                 }
-                SqlSentence = string.Format("SELECT COUNT(*) AS {0} FROM {1} {2}", DbRecordFields, TargetTable, SqlCondition);
+                string CountField = DbRecordFields == "*" ? "RecordCount" : DbRecordFields;
+                SqlSentence = string.Format("SELECT COUNT(*) AS {0} FROM {1} {2}", CountField, TargetTable, SqlCondition);
 
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentence;
                 this.dr = cmd.ExecuteReader();
                 while (this.dr.Read())
                 {
-                    RecordCount = (int)dr[DbRecordFields];
+                    RecordCount = (int)dr[CountField];
                 }
                 dr.Close();
                 return RecordCount;
@@ -1236,7 +1238,7 @@ namespace Prirolor.DataHandle.OleDb
                     throw new Exception("DbRecordFields,查询记录字段集合格式不正确，只能包含一个字段!");
                 }
 
-                SqlSentence = string.Format("SELECT {0} {1} FROM {2} {3}", this.DbRecordCount > 0 ? "TOP " + this.DbRecordCount.ToString() : "", DbRecordFields, TargetTable, SqlCondition);
+                SqlSentence = string.Format("SELECT {0} {1} FROM {2} {3} {4}", this.DbRecordCount > 0 ? "TOP " + this.DbRecordCount.ToString() : "", DbRecordFields, TargetTable, SqlCondition, DbArrayFields == "" ? "" : " ORDER BY " + DbArrayFields);
 
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentence;

@@ -42,7 +42,7 @@ namespace telrevex.CharsHandle
              * ************************************/
             if (Format_String == "WinForm")
             {
-                ConvertString = Text.Replace("<br>", "\r\n").Replace("&nbsp;", " ").Replace("&nbsp;&nbsp;", "　");
+                ConvertString = Text.Replace("<br>", "\r\n").Replace("&nbsp;&nbsp;", "　").Replace("&nbsp;", " ");
             }
             /****************************************
              * 转换WebForm
@@ -327,11 +327,12 @@ namespace telrevex.CharsHandle
             bool info = false;
             try
             {
-                StreamWriter StreamWriter = new StreamWriter(path, false, System.Text.Encoding.GetEncoding("gb2312"));
-                StreamWriter.Write(text);
-                info = true;
-                StreamWriter.Flush();
-                StreamWriter.Close();
+                using (StreamWriter StreamWriter = new StreamWriter(path, false, System.Text.Encoding.GetEncoding("gb2312")))
+                {
+                    StreamWriter.Write(text);
+                    info = true;
+                    StreamWriter.Flush();
+                }
             }
             catch (Exception)
             {

@@ -56,8 +56,14 @@ namespace telrevex.HttpHandle
             dh.DbParameterAdd("vr_referer",referer,OleDbType.VarChar);
             dh.DbParameterAdd("vr_target",target,OleDbType.VarChar);
             dh.DbParameterAdd("vr_time",DateTime.Now.ToString(),OleDbType.Date);
-            dh.ExecuteInsert();
-            dh.Close();
+            try
+            {
+                dh.ExecuteInsert();
+            }
+            finally
+            {
+                dh.Close();
+            }
         }
 
 

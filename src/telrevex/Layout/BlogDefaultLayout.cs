@@ -40,6 +40,7 @@ namespace telrevex.Layout
 				cache.Insert("blogWebMaster",ds.Tables[0].Rows[0]["blogWebMaster"].ToString());
 				cache.Insert("blogWebMasterEmail",ds.Tables[0].Rows[0]["blogWebMasterEmail"].ToString());
 				cache.Insert("Language",ds.Tables[0].Rows[0]["blogLanguage"].ToString());
+				lan = new BLanguage(ds.Tables[0].Rows[0]["blogLanguage"].ToString());
 				cache.Insert("blogRssLanguage",ds.Tables[0].Rows[0]["blogRssLanguage"].ToString());
 
 				cache.Insert("defaultViewMode",ds.Tables[0].Rows[0]["defaultViewMode"].ToString());

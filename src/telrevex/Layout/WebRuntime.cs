@@ -97,7 +97,7 @@ namespace telrevex.Layout
 							PageNavigate.AppendFormat("<a href=\"?page={0}$para$\"> {1} </a> | \r\n",i,i);
 						}
 						PageNavigate.AppendFormat("<span class=\"pagelink-current\">{0}</span> | \r\n",Pageindex);
-						for (int i=Pageindex+1; i<Pageindex+sum; i++) 
+						for (int i=Pageindex+1; i<=Pageindex+sum; i++) 
 						{ 
 							PageNavigate.AppendFormat("<a href=\"?page={0}$para$\"> {1} </a> | \r\n",i,i);
 						}

@@ -63,7 +63,10 @@ namespace telrevex.WeblogCalendar.ArchiveDataItemHandle
 			else
 			{
 				htCalendar = (Hashtable) cache["Page_Calendar"];
-				htCalendar.Add(key, strData);
+				lock (htCalendar.SyncRoot)
+				{
+					htCalendar[key] = strData;
+				}
 			}
 			cache["Page_Calendar"] = htCalendar;
 		}
